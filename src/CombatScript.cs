@@ -1128,7 +1128,7 @@ public class CombatScript : MonoBehaviour {
 	
 	/// <summary>
 	/// Tears down the heroes and any remaining enemies, then returns control to the map. The
-	/// success argument does not change what happens here.
+	/// success argument tells the manager whether the fight was won.
 	/// </summary>
 	public void combatFinished(bool success){
 		Debug.Log("CombatScript::combatFinished");
@@ -1146,7 +1146,8 @@ public class CombatScript : MonoBehaviour {
 		}
 		
 		GameObject.FindWithTag("MusicMgr").gameObject.SendMessage("SetMusic", "bg");
-		// Cheat Win Obstacle for now.
+		// The manager gives back the camera initCombat took and returns to exploring.
+		TrashersGameManager.Instance.combatFinished(!success);
 		TapControl playerControl = (TapControl) GameObject.FindWithTag("Player").GetComponent(typeof(TapControl));
 		playerControl.ObstacleComplete();
 	}

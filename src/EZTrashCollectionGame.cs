@@ -297,8 +297,8 @@ public class EZTrashCollectionGame : MonoBehaviour {
 	private void Update() {
 		
 		// Only run while the game is in the state that hosts this mini-game
-		if(!TrashersGameManager.Instance.isGameState(TrashersGameManager.GameState.Cutscene)){
-			// This runs only in the Cutscene state, which is the state that hosts this mini-game.
+		if(!TrashersGameManager.Instance.isGameState(TrashersGameManager.GameState.TrashCollection)){
+			// This runs only in the TrashCollection state, which is the state that hosts this mini-game.
 			return;
 		}
 		

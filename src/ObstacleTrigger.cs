@@ -64,8 +64,10 @@ public class ObstacleTrigger : MonoBehaviour {
 		if (playerControl != null) {
 			Debug.Log("ObstalceScript - Collision with player detected!");
 			playerControl.ObstacleEncounter();
+			display_dialog = true;
 
-			// Every case returns, so for the three types the code below it is not reached.
+			// Every case returns: the truck has no upgrade, so the dialog asks for it and the
+			// removal below is not reached.
 			switch (typeOfObstacle) {
 				case ObstacleType.Lifter: {
 					animIndex = 0;

@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as the host does, with preferences of the test's own, and types commands.</summary>
+public class Game : IDisposable
+{
+    public readonly string Prefs = Path.GetTempFileName();
+
+    public Game(string scene = "splash")
+    {
+        File.Delete(Prefs);
+        Debug.Quiet = true;
+        Program.Start(Prefs, scene);
+    }
+
+    public string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
+    public string Show() => Program.Show();
+    public static TrashersGameManager Manager => TrashersGameManager.Instance;
+
+    /// <summary>Starts the program again on the same saved preferences.</summary>
+    public void Restart(string scene = "splash") => Program.Start(Prefs, scene);
+
+    /// <summary>From the splash to the main menu, as a user gets there.</summary>
+    public Game ToMenu()
+    {
+        Do("click 1 1", "click 1 1", "wait 1");
+        Assert.Equal("mainmenu", Application.loadedLevelName);
+        return this;
+    }
+
+    public void Dispose() => File.Delete(Prefs);
+}
