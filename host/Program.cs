@@ -133,7 +133,7 @@ public static class Program
         foreach (var d in GUI.draws) sb.AppendLine("gui " + d.Replace("\n", " / "));
         var cam = Camera.main;
         if (cam != null)
-            foreach (var g in Engine.Live.Where(g => g.activeInHierarchy && g.GetComponent<Renderer>() is Renderer r && r.enabled))
+            foreach (var g in Engine.Live.Where(g => g.activeInHierarchy && g.transform.position.y > -50f && g.GetComponent<Renderer>() is Renderer r && r.enabled))
             {
                 Vector3 s = cam.WorldToScreenPoint(g.transform.position);
                 if (s.z > 0 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height)

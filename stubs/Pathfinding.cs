@@ -1,5 +1,5 @@
 // Stand-in for the A* Pathfinding Project 3.0 (namespace Pathfinding): a Seeker that searches a
-// one-unit grid over the walkable ground (colliders on layer 8, "Pathable"), kept clear of solid
+// five-unit grid over the walkable ground (colliders on layer 8, "Pathable"), kept clear of solid
 // colliders, and hands the path back on the next frame as A* does. RandomPath and FleePath walk
 // grid steps at random / away from a point. Lengths are in A*'s units, 1000 to the world unit.
 using System;
@@ -58,18 +58,14 @@ namespace Pathfinding
             var from = g.Nearest(p.start);
             var cells = g.Any ? p.Search(g, from) : null;
             p.error = cells == null;
-            if (!p.error)
-            {
-                var pts = cells.Select(g.World).ToList();
-                if (!(p is RandomPath)) pts[pts.Count - 1] = new Vector3(p.end.x, pts[pts.Count - 1].y, p.end.z);
-                p.vectorPath = pts.ToArray();
-            }
+            if (!p.error) p.vectorPath = cells.Select(g.World).ToArray();
             Engine.NextFrame(() => callback?.Invoke(p));
         }
     }
 
     internal class Grid
     {
+        public const int Cell = 5;
         readonly Dictionary<(int, int), float> ground = new Dictionary<(int, int), float>();
         public bool Any => ground.Count > 0;
         public Grid(GameObject self)
@@ -79,18 +75,18 @@ namespace Pathfinding
             foreach (var c in colliders.Where(c => c.gameObject.layer == 8))
             {
                 Bounds b = c.bounds;
-                for (int x = Mathf.FloorToInt(b.min.x) + 1; x < b.max.x; x++)
-                    for (int z = Mathf.FloorToInt(b.min.z) + 1; z < b.max.z; z++)
+                for (int x = Mathf.FloorToInt(b.min.x / Cell) + 1; x * Cell < b.max.x; x++)
+                    for (int z = Mathf.FloorToInt(b.min.z / Cell) + 1; z * Cell < b.max.z; z++)
                     {
-                        var foot = new Bounds(new Vector3(x, b.max.y + 0.5f, z), new Vector3(0.6f, 0.8f, 0.6f));
+                        var foot = new Bounds(new Vector3(x * Cell, b.max.y + 1f, z * Cell), new Vector3(Cell * 0.6f, 1.6f, Cell * 0.6f));
                         if (solid.Any(s => s.Intersects(foot))) continue;
                         if (!ground.TryGetValue((x, z), out var y) || b.max.y > y) ground[(x, z)] = b.max.y;
                     }
             }
         }
-        public Vector3 World((int x, int z) n) => new Vector3(n.x, ground[n], n.z);
+        public Vector3 World((int x, int z) n) => new Vector3(n.x * Cell, ground[n], n.z * Cell);
         public (int, int) Nearest(Vector3 p) =>
-            ground.Keys.OrderBy(k => (k.Item1 - p.x) * (k.Item1 - p.x) + (k.Item2 - p.z) * (k.Item2 - p.z)).FirstOrDefault();
+            ground.Keys.OrderBy(k => Vector3.SqrMagnitude(World(k) - new Vector3(p.x, World(k).y, p.z))).FirstOrDefault();
         public IEnumerable<(int, int)> Neighbours((int x, int z) n)
         {
             for (int dx = -1; dx <= 1; dx++)

@@ -73,7 +73,7 @@ public class MenuTests
         Assert.Contains("panel LevelSelect", game.Show());
         Game.Manager.LevelCompleteSave("s3", 100f, 0);
         game.Do("press LevelS2Button");
-        Assert.Equal(TrashersGameManager.GameState.LoadingScreen, TrashersGameManager.CurrentGameState);
+        Assert.Equal("s2", Application.loadedLevelName);
     }
 
     [Fact]

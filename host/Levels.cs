@@ -1,0 +1,237 @@
+using System.Collections.Generic;
+using Pathfinding;
+using UnityEngine;
+using static Kit;
+
+/// <summary>
+/// The nine level scenes, from one builder: the ground, the truck, the pellets, the level's data,
+/// the HUD, the goal zone and the combat arena, with each level's own numbers.
+/// </summary>
+public static partial class Scenes
+{
+    /// <summary>A level's own numbers.</summary>
+    public record Level(int World, int Number, string WorldName, string Display, float Bronze, float Silver, float Gold,
+        int CollectToBattle, int Enemies);
+
+    public static readonly Dictionary<string, Level> Levels = new Dictionary<string, Level>
+    {
+        ["s1"] = new Level(1, 1, "Suburbia", "Trash Day", 240, 180, 120, 3, 1),
+        ["s3"] = new Level(1, 2, "Suburbia", "Cul-de-sac", 260, 195, 130, 4, 2),
+        ["s2"] = new Level(1, 3, "Suburbia", "Block Party", 280, 210, 140, 5, 2),
+        ["u1"] = new Level(2, 1, "Urbanon", "Downtown", 300, 225, 150, 5, 2),
+        ["u3"] = new Level(2, 2, "Urbanon", "Alleyways", 320, 240, 160, 6, 3),
+        ["u2"] = new Level(2, 3, "Urbanon", "Rush Hour", 340, 255, 170, 6, 3),
+        ["f1"] = new Level(3, 1, "Fortress", "The Gates", 360, 270, 180, 7, 3),
+        ["f3"] = new Level(3, 2, "Fortress", "The Keep", 380, 285, 190, 7, 4),
+        ["f2"] = new Level(3, 3, "Fortress", "The Throne", 400, 300, 200, 8, 4),
+    };
+
+    static Scenes()
+    {
+        foreach (var name in Levels.Keys) { string n = name; Table[n] = () => BuildLevel(n); }
+    }
+
+    /// <summary>Where things stand on the ground (y up, the ground's top at y 0).</summary>
+    public static readonly Vector3 GoalPosition = new Vector3(60, 0, 60);
+
+    static GameObject Solid(string name, Vector3 pos, Vector3 size, bool trigger, Transform parent = null)
+    {
+        var g = Obj(name, parent, pos.x, pos.y, pos.z);
+        g.AddComponent<MeshRenderer>();
+        var c = g.AddComponent<BoxCollider>();
+        c.size = size;
+        c.isTrigger = trigger;
+        return g;
+    }
+
+    static void BuildLevel(string name)
+    {
+        Level level = Levels[name];
+        var ground = Obj("Ground", (Transform)null, 0, -0.5f, 0);
+        ground.layer = 8;
+        ground.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+
+        var truck = Truck();
+        var rig = Obj("CameraRig");
+        Add<FollowTransform>(rig, f => f.targetTransform = truck.transform);
+        var camera = Obj("Main Camera", rig, 0, 60, -45);
+        camera.tag = "MainCamera";
+        camera.transform.localRotation = Quaternion.Euler(53.13f, 0, 0);
+        camera.AddComponent<Camera>();
+        var tap = truck.GetComponent<TapControl>();
+        tap.cameraObject = camera;
+
+        // Pellets on the 10-unit grid, clear of the truck's start.
+        var pellets = Obj("new_pellets");
+        var plusText = PlusText();
+        int i = 0;
+        for (int x = -40; x <= 40; x += 20)
+            for (int z = -40; z <= 40; z += 20)
+                if (x != 0 || z != 0)
+                    Add<TrashPellet>(Solid("Pellet" + ++i, new Vector3(x, 1, z), new Vector3(4, 2, 4), true, pellets.transform), p =>
+                    {
+                        p.collectTextPrefab = plusText;
+                        p.TrashVal = 5;
+                    });
+
+        Add<TrashersLevelData>(Obj("LevelData"), d =>
+        {
+            d.WorldNumber = level.World; d.LevelNumber = level.Number;
+            d.WorldName = level.WorldName; d.LevelDisplayName = level.Display; d.LevelFileName = name;
+            d.collectToBattle = level.CollectToBattle; d.numEnemiesToDefeat = level.Enemies;
+            d.bronzeCompleteTime = level.Bronze; d.silverCompleteTime = level.Silver; d.goldCompelteTime = level.Gold;
+            d.pelletParent = pellets.transform;
+        });
+
+        Add<LevelEndTrigger>(Solid("GoalZone", GoalPosition + new Vector3(0, 1, 0), new Vector3(8, 2, 8), true));
+        Hud();
+        Arena();
+        Audio();
+    }
+
+    static GameObject Truck()
+    {
+        var truck = Obj("Truck");
+        truck.tag = "Player";
+        truck.layer = 12;
+        truck.AddComponent<MeshRenderer>();
+        var cc = truck.AddComponent<CharacterController>();
+        cc.radius = 2; cc.height = 2; cc.center = new Vector3(0, 1, 0);
+        truck.AddComponent<Seeker>();
+        truck.AddComponent<Animation>();
+        var boost = Obj("SpeedBoost", truck).AddComponent<ParticleEmitter>();
+        var arrow = Obj("Arrow", (Transform)null, 0, -100, 0);
+        arrow.AddComponent<MeshRenderer>();
+        var skiff = Obj("Skiff", (Transform)null, 0, 4, 0);
+        skiff.AddComponent<MeshRenderer>();
+        var decal = Engine.Asset(Obj("PoopDecal"));
+        decal.AddComponent<MeshRenderer>();
+        Add<PoopDecalScript>(decal, d => { d.expandTill = 0.5f; d.startShrinkAt = 3f; d.expandRate = 2f; d.maxSize = 3f; d.shrinkRate = 1f; });
+        Add<TapControl>(truck, t =>
+        {
+            t.arrowIndicator = arrow;
+            t.skiffWaypoint = skiff;
+            t.skiffAnimation = skiff.AddComponent<Animation>();
+            t.poopDecalPrefab = decal;
+            t.speedBoostEmitter = boost;
+            t.speed = 20f;
+        });
+        Add<TruckAnimationController>(truck, a =>
+        {
+            a.animationTarget = truck.animation;
+            a.pickupParticle = Particles("PickupParticle");
+            a.hitParticle = Particles("HitParticle");
+        });
+        var siren = Obj("Siren", truck, 0, 3, 0);
+        siren.AddComponent<Animation>();
+        Add<TruckSirenHelper>(siren, s => Set(s, "helperTransform", truck.transform));
+        return truck;
+    }
+
+    /// <summary>An effect prefab: a root whose children emit particles.</summary>
+    static GameObject Particles(string name)
+    {
+        var root = Engine.Asset(Obj(name));
+        Obj("Emitter", root).AddComponent<ParticleEmitter>();
+        return root;
+    }
+
+    static GameObject PlusText()
+    {
+        var text = Engine.Asset(Obj("PlusText"));
+        text.AddComponent<MeshRenderer>();
+        text.AddComponent<SpriteText>();
+        Add<TrashExpText>(text, t => { t.duration = 2f; t.risingSpeed = 5f; t.yOffset = 2f; });
+        return text;
+    }
+
+    static void Hud()
+    {
+        var hud = Obj("HUD");
+        var pause = Manager("PauseMenu", hud.transform);
+        var pauseButtonPanel = Panel(pause, "PauseButtonPanel");
+        var pauseOptions = Panel(pause, "PauseOptionsPanel", 1);
+        var exitConfirm = Panel(pause, "ExitConfirmPanel", 2);
+        var meter = Manager("GarbageMeter", hud.transform);
+        var meterPanel = Panel(meter, "GarbageMeterPanel");
+        var back = Manager("BackButton", hud.transform);
+        var backPanel = Panel(back, "BackButtonPanel");
+        var skiff = Manager("SkiffPanels", hud.transform);
+        var skiffPanel = Panel(skiff, "SkiffPanel");
+        var pauseCombat = Manager("PauseCombat", hud.transform);
+        var pauseCombatPanel = Panel(pauseCombat, "PauseCombatPanel");
+        var complete = Manager("LevelComplete", hud.transform);
+        var lockedPanel = Panel(complete, "NextLevelLockedPanel", 1);
+        var completePanel = Panel(complete, "LevelCompletePanel", 2);
+        var cheevos = Manager("Achievements", hud.transform);
+        var cheevoPanel = Panel(cheevos, "AchievementPanel");
+        var over = Manager("GameOver", hud.transform);
+        var overPanel = Panel(over, "GameOverPanel");
+        var sorting = Obj("TrashCollection", hud);
+        var sortingManager = sorting.AddComponent<UIPanelManager>();
+        var sortingPanel = Panel(sortingManager, "TrashSortingPanel");
+        var sortingGame = Add<EZTrashCollectionGame>(sorting, null, sortingPanel.transform);
+
+        var gui = Add<InGameGUI>(hud, g =>
+        {
+            g.garbageMeter = meter; g.pauseMenu = pause; g.backButton = back; g.skiffPanel = skiff; g.pauseCombat = pauseCombat;
+            g.levelComplete = complete; g.cheevoManager = cheevos; g.gameOver = over;
+            g.trashCollection = sortingManager; g.ezTrashCollectionScript = sortingGame;
+            g.furthestLeftRotation = new Vector3(0, 0, 63); g.furthestRightRotation = new Vector3(0, 0, -63);
+            foreach (var f in new[] { "MonsterIcon_Green", "MonsterIcon_Red", "MeterNeedle", "goldHourglass", "silverHourglass", "bronzeHourglass" })
+                Set(g, f, Widget<UIButton>(f, meterPanel));
+            foreach (var f in new[] { "TimerText", "EnemiesLeftText_ones", "EnemiesLeftText_tens" })
+                Set(g, f, Widget<SpriteText>(f, meterPanel));
+            g.sfxVolumeSlider = Widget<UISlider>("SoundVolumeSlider", pauseOptions);
+            g.musicVolumeSlider = Widget<UISlider>("MusicVolumeSlider", pauseOptions);
+            g.bronzeTimeText_pause = Text("BronzeTime", pauseOptions);
+            g.silverTimeText_pause = Text("SilverTime", pauseOptions);
+            g.goldTimeText_pause = Text("GoldTime", pauseOptions);
+            g.skiffStunText = Text("SkiffStuns", skiffPanel);
+            g.nextLevelLock = Widget<UIButton>("NextLevelLock", lockedPanel);
+            g.cheevoText = Text("AchievementName", cheevoPanel);
+        }, completePanel.transform);
+        foreach (var f in typeof(InGameGUI).GetFields())
+            if (f.Name.StartsWith("cheevo") && f.FieldType == typeof(UIButton))
+                ((UIButton)f.GetValue(gui)).transform.SetParentLocal(cheevoPanel.transform);
+
+        Button("PauseButton", pauseButtonPanel, gui, "PauseButtonTapped");
+        Button("QuitButton", pauseOptions, gui, "QuitButtonTapped");
+        Button("ExitConfirmButton", exitConfirm, gui, "ExitConfirmTapped");
+        Button("CancelExitButton", exitConfirm, gui, "CancelExitTapped");
+        Button("BackButton", backPanel, gui, "BackButtonTapped");
+        Button("CombatPauseButton", pauseCombatPanel, gui, "PauseButtonTapped");
+        Button("SkiffStunButton", skiffPanel, gui, "SkiffStunButton");
+        Button("FreeMessageButton", lockedPanel, gui, "FreeMessageComplete");
+        Button("NextLevelButton", completePanel, gui, "NextLevelButton");
+        Button("ReplayButton", completePanel, gui, "ReplayLevelButton");
+        Button("MainMenuButton", completePanel, gui, "ReturnToMainMenu");
+        Button("ReplayButton", overPanel, gui, "ReplayLevelButton");
+        Button("MainMenuButton", overPanel, gui, "ReturnToMainMenu");
+    }
+
+    /// <summary>The live battle's arena and its screen, as far as a level needs them to start.</summary>
+    static void Arena()
+    {
+        var arena = Obj("CombatArenaV2", (Transform)null, 0, 200, 0);
+        var combatCamera = Obj("CombatCamera", arena, 0, 5, -20);
+        combatCamera.AddComponent<Camera>();
+        var gui = Obj("CombatV2GUI");
+        var skiffLeft = Obj("SkiffButtonLeft", gui).AddComponent<UIPanel>();
+        var skiffRight = Obj("SkiffButtonRight", gui).AddComponent<UIPanel>();
+        Button("SkiffButton", skiffLeft, null, "SkiffClick");
+        Button("SkiffButton", skiffRight, null, "SkiffClick");
+        Add<CombatGUIInfo>(gui, g => { g.skiffButtonLeft = skiffLeft; g.skiffButtonRight = skiffRight; });
+        Add<CombatManager>(arena, m =>
+        {
+            Set(m, "combatCamera", combatCamera);
+            foreach (var actor in new[] { "Nico", "NicoWeapon", "Gus", "GusWeapon", "Skiff" })
+            {
+                var a = Obj(actor, arena);
+                a.AddComponent<Animation>();
+                Set(m, actor, a);
+            }
+        });
+        arena.AddComponent<SwipeManager>();
+    }
+}
