@@ -84,6 +84,8 @@ public static partial class Scenes
         });
 
         Add<LevelEndTrigger>(Solid("GoalZone", GoalPosition + new Vector3(0, 1, 0), new Vector3(8, 2, 8), true));
+        Hazards();
+        if (name == "s1") Tutorials();
         Hud();
         Arena();
         Audio();
@@ -208,6 +210,64 @@ public static partial class Scenes
         Button("MainMenuButton", completePanel, gui, "ReturnToMainMenu");
         Button("ReplayButton", overPanel, gui, "ReplayLevelButton");
         Button("MainMenuButton", overPanel, gui, "ReturnToMainMenu");
+    }
+
+    static readonly Vector3 Zone = new Vector3(6, 2, 6);
+    public static readonly Vector3 TutorialZone = new Vector3(10, 1, 30), InfoZone = new Vector3(30, 1, 10), AudioZone = new Vector3(-10, 1, 30),
+        LifterZone = new Vector3(-30, 1, -10), SuperLifterZone = new Vector3(-30, 1, 30), CraneZone = new Vector3(-10, 1, -30), GapZone = new Vector3(30, 1, -30);
+
+    /// <summary>Obstacles of each type, a gap with its hull extender and a sound zone.</summary>
+    static void Hazards()
+    {
+        foreach (var (name, at, type) in new[] { ("LifterObstacle", LifterZone, ObstacleTrigger.ObstacleType.Lifter),
+            ("SuperLifterObstacle", SuperLifterZone, ObstacleTrigger.ObstacleType.SuperLifter), ("CraneObstacle", CraneZone, ObstacleTrigger.ObstacleType.Crane) })
+        {
+            var o = Solid(name, at, Zone, true);
+            Add<ObstacleTrigger>(o, t => { t.typeOfObstacle = type; t.obstacleAnimation = o.AddComponent<Animation>(); });
+        }
+        var gap = Solid("Gap", GapZone, Zone, true);
+        var bridge = Obj("Bridge", gap);
+        bridge.AddComponent<MeshRenderer>();
+        Add<HullExtenderTrigger>(gap, h => { h.extenderObject = bridge.AddComponent<Animation>(); h.rootOffset = new Vector3(0, 0, 0.01f); });
+        Add<FlipHullExtendTrigger>(Solid("GapFarSide", new Vector3(6, 0, -6), Zone, true, gap.transform));
+        var sound = Solid("SoundZone", AudioZone, Zone, true);
+        sound.AddComponent<AudioSource>().clip = new AudioClip { name = "ambience" };
+        sound.AddComponent<AudioPlayOnce>();
+    }
+
+    /// <summary>Level 1's tutorials: the cutscene box, dialogs at start and in a zone, the named ones other scripts start, and an info pop-up.</summary>
+    static void Tutorials()
+    {
+        var box = Obj("CutsceneManager");
+        var boxPanels = box.AddComponent<UIPanelManager>();
+        var panel = Panel(boxPanels, "CutscenePanel");
+        UIButton[] Avatars(string who, int n) { var a = new UIButton[n]; for (int i = 0; i < n; i++) a[i] = Widget<UIButton>(who + "Avatar" + i, panel); return a; }
+        Add<CutsceneManagerInfo>(box, c =>
+        {
+            c.GusAvatars = Avatars("Gus", 3);
+            c.NicoAvatars = Avatars("Nico", 3);
+            c.SkiffAvatars = Avatars("Skiff", 1);
+            c.cutsceneText = Text("CutsceneText", panel);
+            c.nextButton = Widget<UIButton>("NextButton", panel);
+            c.doneButton = Widget<UIButton>("DoneButton", panel);
+        });
+        var offstage = new Vector3(0, -500, 0);
+        TempCutsceneMgr Dialog(string name, Vector3 at, TempCutsceneMgr.Character who, string text, TempCutsceneMgr next = null) =>
+            Add<TempCutsceneMgr>(Solid(name, at, Zone, true), t => { t.charToUse = who; t.textToUse = text; t.NextCutscene = next ? next.transform : null; });
+        // A chain's later dialog comes first, so a click that ends one dialog is not read again by the next.
+        var second = Dialog("TutorialStart2", offstage, TempCutsceneMgr.Character.Nico, "Drive over trash to pick it up.");
+        Dialog("TutorialStart1", offstage, TempCutsceneMgr.Character.Gus, "Tap the ground to drive the truck.", second).ActivateOnLevelStart = true;
+        Dialog("TutorialZone", TutorialZone, TempCutsceneMgr.Character.Skiff, "Watch out for trash monsters!");
+        Dialog("TempCutsceneCombat1", offstage, TempCutsceneMgr.Character.Gus, "Tap the flying trash before it hits us!");
+        Dialog("TempCutsceneCombat2", offstage, TempCutsceneMgr.Character.Nico, "It's stunned: swipe it!");
+        Dialog("TempCutsceneTrash1", offstage, TempCutsceneMgr.Character.Nico, "Drag each piece into its bin.");
+        Dialog("TempCutsceneSkiff", offstage, TempCutsceneMgr.Character.Skiff, "Tap the skiff to stun a monster.");
+        Add<InfoScreenTrigger>(Solid("InfoZone", InfoZone, Zone, true), i =>
+        {
+            i.drawTextBox = true; i.textBox = "The meter shows the waste left in the level."; i.textBoxWidth = 400; i.textBoxHeight = 100; i.textBoxYoffset = -120;
+            i.drawImage = true; i.imageWidth = 200; i.imageHeight = 100;
+            i.buttonText = "OK"; i.buttonWidth = 120; i.buttonHeight = 60; i.buttonYoffset = 100;
+        });
     }
 
     /// <summary>The live battle's arena and its screen, as far as a level needs them to start.</summary>

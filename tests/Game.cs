@@ -20,6 +20,25 @@ public class Game : IDisposable
 
     public string Do(params string[] commands) => string.Join("\n", commands.Select(Program.Command));
     public string Show() => Program.Show();
+
+    /// <summary>Lets the game run until the condition holds, for at most the given seconds.</summary>
+    public bool Until(Func<bool> done, float seconds = 10f)
+    {
+        for (float t = 0; t < seconds; t += Engine.FrameTime)
+        {
+            if (done()) return true;
+            Engine.Frame();
+        }
+        return done();
+    }
+
+    /// <summary>Level 1, past its two opening dialogs.</summary>
+    public static Game Level1()
+    {
+        var game = new Game("s1");
+        game.Do("click 5 5", "click 5 5");
+        return game;
+    }
     public static TrashersGameManager Manager => TrashersGameManager.Instance;
 
     /// <summary>Starts the program again on the same saved preferences.</summary>

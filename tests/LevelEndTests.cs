@@ -35,7 +35,7 @@ public class LevelEndTests
     [Fact]
     public void ReachingTheGoalRatesSavesAndNextLoadsTheNextLevel()
     {
-        using var game = new Game("s1");
+        using var game = Game.Level1();
         game.Do("wait 1", Click(Scenes.GoalPosition), "wait 6");
         string screen = game.Show();
         Assert.Contains("state: Goal", screen);
@@ -67,7 +67,7 @@ public class LevelEndTests
     [Fact]
     public void WastePastTheGameOverAmountEndsTheGame()
     {
-        using var game = new Game("s1");
+        using var game = new Game("u1");
         game.Do("wait 1");
         for (int i = 0; i < 20; i++) Game.Manager.trashReplaced(null);
         game.Do("wait 0.2");

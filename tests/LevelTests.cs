@@ -14,7 +14,7 @@ public class LevelTests
     public void ClickingTheGroundDrivesTheTruckAndCollectsPellets()
     {
         using var game = new Game().ToMenu();
-        game.Do("press StartButton", "wait 1");
+        game.Do("press StartButton", "wait 1", "click 5 5", "click 5 5");
         Assert.Equal("s1", Application.loadedLevelName);
         var pellet = GameObject.Find("Pellet8").GetComponent<TrashPellet>();
         pellet.Expand();
@@ -33,7 +33,7 @@ public class LevelTests
     [Fact]
     public void AClickOnAButtonOrTooCloseToTheTruckDoesNotDrive()
     {
-        using var game = new Game("s1");
+        using var game = Game.Level1();
         game.Do("wait 1", Click(new Vector3(0.5f, 0, 0.5f)), "wait 1");
         Assert.Equal(Vector3.zero, Truck.transform.position);
         var target = Screen(new Vector3(20, 0, 20));
@@ -68,7 +68,7 @@ public class LevelTests
     [Fact]
     public void TheNeedleSwingsLeftAsWasteFallsAndRightAsItRises()
     {
-        using var game = new Game("s1");
+        using var game = new Game("s3");
         game.Do("wait 1");
         var needle = GameObject.Find("MeterNeedle").transform;
         for (int i = 0; i < 20; i++) Game.Manager.trashCollected(null, 5);
