@@ -86,9 +86,86 @@ public static partial class Scenes
         Add<LevelEndTrigger>(Solid("GoalZone", GoalPosition + new Vector3(0, 1, 0), new Vector3(8, 2, 8), true));
         Hazards();
         if (name == "s1") Tutorials();
+        Add<TrashCollectionGame>(Solid("CollectionSite", SitePosition, Zone, true), t =>
+        {
+            t.xpTestPrefab = plusText;
+            t.aluminiumTypeEnabled = t.paperTypeEnabled = t.plasticTypeEnabled = true;
+            t.glassTypeEnabled = level.World > 1;
+            t.trashTypeEnabled = level.World > 2;
+            t.maxTrash = 4 + level.World;
+            t.spawnRate = 2f;
+            t.garbageValue = 3;
+            t.speedReward = true;
+        });
+        for (int e = 0; e < level.Enemies; e++)
+            Roamer("Junkster" + (e + 1), EnemyStarts[e], level.Number == 3 && e == level.Enemies - 1);
         Hud();
         Arena();
         Audio();
+    }
+
+    public static readonly Vector3 SitePosition = new Vector3(50, 1, -10);
+    public static readonly Vector3[] EnemyStarts = { new Vector3(-60, 0, -60), new Vector3(60, 0, -60), new Vector3(-60, 0, 60), new Vector3(80, 0, 20) };
+
+    /// <summary>A roaming enemy with its patrol trigger and the arena monster it starts.</summary>
+    static GameObject Roamer(string name, Vector3 at, bool boss)
+    {
+        var enemy = Obj(name, (Transform)null, at.x, at.y, at.z);
+        enemy.tag = "Enemy";
+        enemy.AddComponent<MeshRenderer>();
+        var cc = enemy.AddComponent<CharacterController>();
+        cc.radius = 1.5f; cc.height = 2; cc.center = new Vector3(0, 1, 0);
+        enemy.AddComponent<Seeker>();
+        enemy.AddComponent<Animation>();
+        var stars = Engine.Asset(Obj("Stars"));
+        stars.AddComponent<MeshRenderer>();
+        var trigger = Obj("PatrolTrigger", enemy);
+        var box = trigger.AddComponent<BoxCollider>();
+        box.isTrigger = true; box.size = new Vector3(6, 2, 6); box.center = new Vector3(0, 1, 0);
+        var patrol = Add<PatrolEnemyTrigger>(trigger, p => { p.spawnEnemy = Monster(boss); p.isBoss = boss; });
+        Add<JunksterPatrol>(enemy, j => { j.movementSpeed = 5f; j.randomPathDist = 30; j.fxStarsPrefab = stars; j.patrolTrigger = patrol; });
+        if (boss) enemy.AddComponent<BossScript>();
+        return enemy;
+    }
+
+    /// <summary>The arena monster: its swipeable parts on the trash layer, its stun point and effects.</summary>
+    static GameObject Monster(bool boss)
+    {
+        var monster = Engine.Asset(Obj(boss ? "Pollutaur" : "JunkyardDog"));
+        monster.AddComponent<Animation>();
+        var parts = new Transform[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var part = Solid("Part" + (i + 1), new Vector3(i * 2 - 1, 1.5f, 0), new Vector3(1.5f, 3, 1.5f), false, monster.transform);
+            part.layer = (int)CollisionLayer.Trash;
+            Add<SwipeableObject>(part, o => { Set(o, "isEnemy", true); Set(o, "DestroyedFX", Effect("PartFX")); Set(o, "HitFX", Effect("PartHitFX")); });
+            parts[i] = part.transform;
+        }
+        Add<EnemyInformation>(monster, e =>
+        {
+            e.EnemyDisplayName = boss ? "Pollutaur" : "Junkyard Dog";
+            e.EnemyAnimName = boss ? "pollutaur" : "jdog";
+            e.SwipeableGameObject = parts;
+            e.EnemyHealth = boss ? 30 : 20;
+            e.wavesOfTrashPerDefend = 1;
+            e.amountOfTrashPerWave = 3;
+            e.amountOfTrashPerWaveVariance = 1;
+            e.amountOfBombsPerWave = 1;
+            e.TimeInAttackState = 6f;
+            e.stunnedFX = Obj("StunPoint", monster, 0, 3, 0).transform;
+            e.hitFX = Effect("HitFX");
+            e.explosionFX = Effect("ExplosionFX");
+        });
+        return monster;
+    }
+
+    /// <summary>An effect prefab that removes itself after a few frames.</summary>
+    static GameObject Effect(string name)
+    {
+        var fx = Engine.Asset(Obj(name));
+        fx.AddComponent<MeshRenderer>();
+        Add<DestroyObject>(fx, d => d.frameCountDelay = 10);
+        return fx;
     }
 
     static GameObject Truck()
@@ -172,7 +249,22 @@ public static partial class Scenes
         var sorting = Obj("TrashCollection", hud);
         var sortingManager = sorting.AddComponent<UIPanelManager>();
         var sortingPanel = Panel(sortingManager, "TrashSortingPanel");
-        var sortingGame = Add<EZTrashCollectionGame>(sorting, null, sortingPanel.transform);
+        var endOfGame = Manager("EndOfGame", sortingPanel.transform);
+        var endPanel = Panel(endOfGame, "EndOfGamePanel");
+        var sortingGame = Add<EZTrashCollectionGame>(sorting, g =>
+        {
+            g.minXtrashSpawnVel = 20; g.maxXtrashSpawnVel = 40; g.minYtrashSpawnVel = 60; g.maxYtrashSpawnVel = 80;
+            g.leftLauncherPos = new Vector3(-200, -100, 0); g.rightLauncherPos = new Vector3(200, -100, 0);
+            g.EndOfGamePanel = endOfGame;
+            g.success = Text("SuccessText", endPanel); g.info = Text("InfoText", endPanel); g.details = Text("DetailsText", endPanel);
+            foreach (var f in typeof(EZTrashCollectionGame).GetFields())
+                if (f.FieldType == typeof(GameObject))
+                    f.SetValue(g, Draggable(char.ToUpper(f.Name[0]) + f.Name.Substring(1)));
+        }, sortingPanel.transform);
+        foreach (var (bin, type) in new[] { (sortingGame.alumBin, EZDraggableTrash.dragTrashType.ALUM), (sortingGame.paperBin, EZDraggableTrash.dragTrashType.PAPER),
+            (sortingGame.plasticBin, EZDraggableTrash.dragTrashType.PLASTIC), (sortingGame.glassBin, EZDraggableTrash.dragTrashType.GLASS), (sortingGame.trashBin, EZDraggableTrash.dragTrashType.TRASH) })
+            bin.gameObject.AddComponent<EZTrashBin>().binType = type;
+        Button("EndGameButton", endPanel, sortingGame, "EndGame");
 
         var gui = Add<InGameGUI>(hud, g =>
         {
@@ -270,28 +362,97 @@ public static partial class Scenes
         });
     }
 
-    /// <summary>The live battle's arena and its screen, as far as a level needs them to start.</summary>
+    /// <summary>A piece of sorting-game trash: a draggable button of its kind, named after its field.</summary>
+    static GameObject Draggable(string name)
+    {
+        var item = Engine.Asset(Obj(name));
+        item.AddComponent<UIButton>().isDraggable = true;
+        var kind = name.StartsWith("Alum") ? EZDraggableTrash.dragTrashType.ALUM : name.StartsWith("Glass") ? EZDraggableTrash.dragTrashType.GLASS
+            : name.StartsWith("Paper") ? EZDraggableTrash.dragTrashType.PAPER : name.StartsWith("Plastic") ? EZDraggableTrash.dragTrashType.PLASTIC : EZDraggableTrash.dragTrashType.TRASH;
+        item.AddComponent<EZDraggableTrash>().trashType = kind;
+        return item;
+    }
+
+    /// <summary>The live battle's arena, high above the level, and its screen.</summary>
     static void Arena()
     {
         var arena = Obj("CombatArenaV2", (Transform)null, 0, 200, 0);
-        var combatCamera = Obj("CombatCamera", arena, 0, 5, -20);
+        var combatCamera = Obj("CombatCamera", arena, 0, 4, -20);
+        combatCamera.transform.localRotation = Quaternion.Euler(8, 0, 0);
         combatCamera.AddComponent<Camera>();
+        var bagZone = Solid("TrashBagZone", new Vector3(0, -1, -3), new Vector3(12, 4, 4), true, arena.transform);
+        bagZone.layer = (int)CollisionLayer.TrashBag;
+        bagZone.GetComponent<Renderer>().enabled = false;
+
         var gui = Obj("CombatV2GUI");
+        var panels = Manager("CombatPanels", gui.transform);
+        var ready = Panel(panels, "ReadyGUI");
+        var go = Panel(panels, "GoGUI", 1);
+        var enemyHealth = Panel(panels, "EnemyHealthPanel", 2);
+        var end = Panel(panels, "EndOfCombatPanel", 3);
+        var attack = Manager("AttackPanels", gui.transform);
+        Panel(attack, "AttackGUI", 0);
+        Panel(attack, "DefendGUI", 1);
+        var playerHealth = Obj("PlayerHealthPanel", gui).AddComponent<UIPanel>();
         var skiffLeft = Obj("SkiffButtonLeft", gui).AddComponent<UIPanel>();
         var skiffRight = Obj("SkiffButtonRight", gui).AddComponent<UIPanel>();
         Button("SkiffButton", skiffLeft, null, "SkiffClick");
         Button("SkiffButton", skiffRight, null, "SkiffClick");
-        Add<CombatGUIInfo>(gui, g => { g.skiffButtonLeft = skiffLeft; g.skiffButtonRight = skiffRight; });
-        Add<CombatManager>(arena, m =>
+        var info = Add<CombatGUIInfo>(gui, g =>
+        {
+            g.skiffButtonLeft = skiffLeft; g.skiffButtonRight = skiffRight;
+            g.CombatPanelManager = panels; g.AttackPanel = attack; g.messageManager = attack;
+            g.enemyHealthPanel = enemyHealth; g.endOfCombatPanel = end; g.playerHealthPanel = playerHealth;
+            g.playerHealthProgressBar = Widget<UIProgressBar>("PlayerHealth", playerHealth);
+            g.enemyHealthProgressBar = Widget<UIProgressBar>("EnemyHealth", enemyHealth);
+            g.EnemyNameText = Text("EnemyName", enemyHealth);
+            g.ReadyText = Text("ReadyText", ready);
+            g.StreakText = Text("Streak", playerHealth);
+            g.EnemyNameBarText = Text("EnemyNameBar", playerHealth);
+        }, end.transform);
+
+        var manager = Add<CombatManager>(arena, m =>
         {
             Set(m, "combatCamera", combatCamera);
-            foreach (var actor in new[] { "Nico", "NicoWeapon", "Gus", "GusWeapon", "Skiff" })
+            foreach (var (actor, x) in new[] { ("Nico", -2f), ("Gus", 2f) })
             {
-                var a = Obj(actor, arena);
-                a.AddComponent<Animation>();
-                Set(m, actor, a);
+                var start = Obj(actor + "StartPt", arena, x, 0, -12);
+                Set(m, actor + "StartPt", start.transform);
+                Set(m, actor + "VictoryPt", Obj(actor + "VictoryPt", arena, x, 0, -10).transform);
+                var hero = Obj(actor, start);
+                hero.AddComponent<MeshRenderer>();
+                hero.AddComponent<Animation>();
+                Set(m, actor, hero);
+                var weapon = Obj(actor + "Weapon", hero);
+                weapon.AddComponent<Animation>();
+                Set(m, actor + "Weapon", weapon);
             }
+            var skiff = Obj("CombatSkiff", arena, 6, 3, -8);
+            skiff.AddComponent<MeshRenderer>();
+            skiff.AddComponent<Animation>();
+            Set(m, "Skiff", skiff);
+            Set(m, "SkiffPoopTarget", Obj("SkiffPoopTarget", arena, 0, 3, 0).transform);
+            Set(m, "SkiffOnScreenTargetLeft", Obj("SkiffLeft", arena, -6, 3, -8).transform);
+            Set(m, "SkiffOnScreenTargetRight", Obj("SkiffRight", arena, 6, 3, -8).transform);
+            Set(m, "enemySpawnPt1", Obj("EnemySpawnPt", arena, 0, 0, 5).transform);
+            Set(m, "NicoWeaponFXTransform", Obj("NicoWeaponFX", arena, -2, 1, -11).transform);
+            Set(m, "trashBag", new[] { Thrown("TrashBag", false), Thrown("TrashBag2", false), Thrown("TrashBag3", false) });
+            Set(m, "toxicBomb", Thrown("ToxicBomb", true));
+            foreach (var fx in new[] { "NicoGunFireFX", "stunnedFX", "SkiffPoopDrops", "SkiffPoopSplat" }) Set(m, fx, Effect(fx));
+            Set(m, "trashPile", Obj("TrashPile", arena));
         });
+        foreach (Transform t in new[] { skiffLeft.transform, skiffRight.transform }) t.GetChild(0).GetComponent<UIButton>().scriptWithMethodToInvoke = manager;
+        Button("OkButton", end, manager, "OkayMessageRecieved");
         arena.AddComponent<SwipeManager>();
+    }
+
+    /// <summary>A bag or bomb the monster throws: a swipeable body on the trash layer.</summary>
+    static GameObject Thrown(string name, bool dangerous)
+    {
+        var bag = Engine.Asset(Solid(name, Vector3.zero, new Vector3(1, 1, 1), false));
+        bag.layer = (int)CollisionLayer.Trash;
+        bag.AddComponent<Rigidbody>();
+        Add<SwipeableObject>(bag, o => { Set(o, "isDangerous", dangerous); Set(o, "DestroyedFX", Effect(name + "FX")); Set(o, "HitFX", Effect(name + "HitFX")); });
+        return bag;
     }
 }

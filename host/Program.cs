@@ -100,13 +100,25 @@ public static class Program
         if (!c.gameObject.active || (c is UIButton b && b.IsHidden) || (c is UIProgressBar p && p.IsHidden)) return false;
         Vector3 l = c.transform.localPosition;
         if (Math.Abs(l.z) >= 999f || l.y <= -1999f) return false;
+        // A panel under a panel manager is on screen once brought in; a loose panel always is.
         for (var t = c.transform; t != null; t = t.parent)
-            if (t.GetComponent<UIPanelBase>() is UIPanelBase panel && !panel.Shown) return false;
+            if (t.GetComponent<UIPanelBase>() is UIPanelBase panel && !panel.Shown && t.parent != null && t.parent.GetComponent<UIPanelManager>() != null) return false;
         return true;
     }
 
     public static T Visible<T>(string name) where T : Component =>
         Engine.Live.Where(g => g.name == name).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && OnScreen(c));
+
+    // The battle screen's skiff buttons sit on panels of their own, slid in and out of view in battle.
+    static bool Loose(UIPanelBase p) =>
+        TrashersGameManager.CurrentGameState == TrashersGameManager.GameState.Combat && (p.transform.parent == null || p.transform.parent.GetComponent<UIPanelManager>() == null);
+
+    static UIPanelBase Owner(Component c)
+    {
+        for (var t = c.transform; t != null; t = t.parent)
+            if (t.GetComponent<UIPanelBase>() is UIPanelBase p) return p;
+        return null;
+    }
 
     public static string StateName => stateNames[(int)TrashersGameManager.CurrentGameState];
 
@@ -115,15 +127,19 @@ public static class Program
     {
         var sb = new StringBuilder();
         sb.AppendLine($"scene: {Application.loadedLevelName}   time: {Time.time:0.0}s   state: {StateName}");
-        foreach (var m in Engine.Live.Select(g => g.GetComponent<UIPanelManager>()).Where(m => m != null && m.CurrentPanel != null && m.gameObject.active))
+        var shown = Engine.Live.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<UIPanelBase>())
+            .Where(p => p != null && (p.Shown || Loose(p)));
+        foreach (var panel in shown)
         {
-            var panel = m.CurrentPanel;
-            sb.AppendLine($"panel {panel.name} ({m.name})");
-            var widgets = panel.GetComponentsInChildren(typeof(MonoBehaviour)).Where(c => c is UIButton || c is SpriteText || c is UISlider || c is UIProgressBar);
-            foreach (var c in widgets.Where(OnScreen))
+            // A panel lists the widgets it holds itself, not those of panels inside it.
+            var widgets = panel.GetComponentsInChildren(typeof(MonoBehaviour))
+                .Where(c => (c is UIButton || c is SpriteText || c is UISlider || c is UIProgressBar) && Owner(c) == panel && OnScreen(c)).ToList();
+            if (!panel.Shown && widgets.Count == 0) continue;
+            sb.AppendLine($"panel {panel.name}" + (panel.Shown ? $" ({panel.transform.parent.name})" : ""));
+            foreach (var c in widgets)
                 sb.AppendLine("  " + c switch
                 {
-                    UIButton b => $"button {b.name}",
+                    UIButton b => b.isDraggable ? $"button {b.name} at ({b.transform.localPosition.x:0}, {b.transform.localPosition.y:0})" : $"button {b.name}",
                     SpriteText t => $"text {t.name}: \"{t.Text.Replace("\n", " / ")}\"",
                     UISlider s => $"slider {s.name}: {s.Value:0.00}",
                     UIProgressBar p => $"bar {p.name}: {p.Value:0.00}",
@@ -131,14 +147,16 @@ public static class Program
                 });
         }
         foreach (var d in GUI.draws) sb.AppendLine("gui " + d.Replace("\n", " / "));
-        var cam = Camera.main;
-        if (cam != null)
+        foreach (var cam in Engine.Live.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled))
+        {
+            if (cam != Camera.main) sb.AppendLine($"camera {cam.name}:");
             foreach (var g in Engine.Live.Where(g => g.activeInHierarchy && g.transform.position.y > -50f && g.GetComponent<Renderer>() is Renderer r && r.enabled))
             {
                 Vector3 s = cam.WorldToScreenPoint(g.transform.position);
-                if (s.z > 0 && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height)
+                if (s.z > 0 && s.z < 150f && s.x >= 0 && s.x <= Screen.width && s.y >= 0 && s.y <= Screen.height)
                     sb.AppendLine($"object {g.name} at screen ({s.x:0}, {s.y:0})");
             }
+        }
         return sb.ToString().TrimEnd();
     }
 }

@@ -427,6 +427,9 @@ public class TrashersGameManager : MonoBehaviour
         encounteredBoss = isBoss;
         TapControl truck = player.GetComponent<TapControl>();
         if (truck) truck.StopMovement();
+        // The patrol trigger keeps its monster switched off in the level; the arena's copy of it
+        // must be live.
+        enemyPrefab.SetActiveRecursively(true);
         CombatManager combat = combatArena.GetComponent<CombatManager>();
         combat.setPreemptiveStrike(enemyStunned);
         combat.SetupCombat(enemyPrefab);
