@@ -15,6 +15,7 @@ public class Game : IDisposable
     {
         File.Delete(Prefs);
         Debug.Quiet = true;
+        UnityEngine.Random.InitState(7);
         Program.Start(Prefs, scene);
     }
 
