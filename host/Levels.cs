@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Pathfinding;
 using UnityEngine;
 using static Kit;
@@ -101,6 +102,7 @@ public static partial class Scenes
             Roamer("Junkster" + (e + 1), EnemyStarts[e], level.Number == 3 && e == level.Enemies - 1);
         Hud();
         Arena();
+        TurnBasedZone(name == "s1");
         Audio();
     }
 
@@ -444,6 +446,127 @@ public static partial class Scenes
         foreach (Transform t in new[] { skiffLeft.transform, skiffRight.transform }) t.GetChild(0).GetComponent<UIButton>().scriptWithMethodToInvoke = manager;
         Button("OkButton", end, manager, "OkayMessageRecieved");
         arena.AddComponent<SwipeManager>();
+    }
+
+    public static readonly Vector3 CombatZonePosition = new Vector3(10, 1, -50);
+
+    /// <summary>A turn-based combat zone, its arena with the heroes' and enemies' prefabs, and the debug key.</summary>
+    static void TurnBasedZone(bool tutorial)
+    {
+        var arena = Obj("TurnArena", (Transform)null, 0, 400, 0);
+        // The points stand level with each other: the heroes walk to their targets on x and z only.
+        var view = Obj("combat_camera", arena, 0, 4, -14);
+        var lens = Obj("CombatLens", view);
+        lens.transform.localRotation = Quaternion.Euler(10, 0, 0);
+        var cam = lens.AddComponent<Camera>();
+        lens.active = false;
+        foreach (var (point, x, z) in new[] { ("pt_spawn_v1", 0f, 22f), ("pt_spawn_v2", -4f, 24f), ("pt_spawn_v3", 4f, 24f), ("pt_atk_v1", 0f, 18f), ("pt_atk_v2", -4f, 20f),
+            ("pt_atk_v3", 4f, 20f), ("pt_spawn_gus", 2f, 6f), ("pt_spawn_nico", -2f, 6f), ("pt_atk_gus", 2f, 10f), ("pt_atk_nico", -2f, 10f) })
+            Obj(point, view, x, -3, z);
+        var ui = Obj("TurnCombatGUI");
+        var messageBar = Manager("MessageBar", ui.transform);
+        var messagePanel = Panel(messageBar, "CombatMessagePanel");
+        var healthBars = Manager("HealthBars", ui.transform);
+        var healthPanel = Panel(healthBars, "HealthMeterPanel");
+        var victory = Manager("VictoryScreen", ui.transform);
+        var victoryPanel = Panel(victory, "VictoryDefeatScreenPanel");
+        var attackPanels = new UIPanel[3];
+        var attacks = new UIPanelManager[3];
+        for (int i = 0; i < 3; i++) attackPanels[i] = Panel(attacks[i] = Manager("AttackButton" + (i + 1), ui.transform), "AttackButton" + (i + 1) + "Panel");
+        var script = Add<CombatScript>(arena, c =>
+        {
+            c.cam = cam;
+            c.messageBar = messageBar; c.healthBars = healthBars; c.victoryScreen = victory;
+            c.attackButton1 = attacks[0]; c.attackButton2 = attacks[1]; c.attackButton3 = attacks[2];
+            c.messageBarText = Text("MessageText", messagePanel);
+            foreach (var bar in new[] { "gusHealthBar", "nicoHealthBar", "enemy1HealthBar", "enemy2HealthBar", "enemy3HealthBar" }) Set(c, bar, Widget<UIProgressBar>(bar, healthPanel));
+            foreach (var n in new[] { "enemy1Name", "enemy2Name", "enemy3Name" }) Set(c, n, Text(n, healthPanel));
+            c.victoryTitle = Text("VictoryTitle", victoryPanel); c.victoryBody = Text("VictoryBody", victoryPanel);
+            c.attack1Text = Text("Attack1Text", attackPanels[0]);
+            c.attack2Text = Text("Attack2Text", attackPanels[1]); c.attack3Text = Text("Attack3Text", attackPanels[2]);
+            c.attack2ReadyTitle = Widget<UIButton>("Attack2Ready", attackPanels[1]); c.attack2ChargingTitle = Widget<UIButton>("Attack2Charging", attackPanels[1]);
+            c.attack3ReadyTitle = Widget<UIButton>("Attack3Ready", attackPanels[2]); c.attack3ChargingTitle = Widget<UIButton>("Attack3Charging", attackPanels[2]);
+            c.attack2ProgressBar = Widget<UIProgressBar>("Attack2Charge", attackPanels[1]); c.attack3ProgressBar = Widget<UIProgressBar>("Attack3Charge", attackPanels[2]);
+            c.gusPrefab = Hero("Gus", true);
+            c.nicoPrefab = Hero("Nico", false);
+            c.gusGlovePrefab = Weapon("Glove", typeof(WeaponGloveAnimationController));
+            c.gusHammerPrefab = Weapon("Hammer", null);
+            c.gusBullhornPrefab = Weapon("Bullhorn", null);
+            c.nicoRecyclerPrefab = Weapon("Recycler", typeof(WeaponRecyclerAnimationController));
+            c.nicoZookaPrefab = Weapon("Zooka", null);
+            c.skiffPrefab = Weapon("TurnSkiff", typeof(SkiffAnimationController));
+            var damage = Engine.Asset(Obj("DamageText"));
+            damage.AddComponent<MeshRenderer>();
+            damage.AddComponent<SpriteText>();
+            Add<CombatDamageText>(damage, d => { d.duration = 1.5f; d.risingSpeed = 2f; });
+            c.DamageTextPrefab = damage;
+            c.DamageYoffset = 3f;
+        });
+        arena.AddComponent<AudioSource>();
+        Button("Attack1Button", attackPanels[0], script, "AttackOneSelected");
+        Button("Attack2Button", attackPanels[1], script, "AttackTwoSelected");
+        Button("Attack3Button", attackPanels[2], script, "AttackThreeSelected");
+        Button("AcceptButton", victoryPanel, script, "MessagePanelAccept");
+
+        var zone = Solid("CombatZone", CombatZonePosition, Zone, true);
+        var main = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
+        Add<CombatTrigger>(zone, t =>
+        {
+            t.combatArenaRef = arena; t.combatCamera = cam; t.returnToCamera = main;
+            t.Enemies = new[] { TurnEnemy("JunkyardDog", typeof(JunkyardDogAnimationController)), TurnEnemy("Junklet", typeof(JunkletAnimationController)) };
+            if (tutorial) t.TutorialToUse = Add<TempCutsceneMgr>(Solid("TutorialCombatZone", new Vector3(0, -500, 0), Zone, true),
+                m => { m.charToUse = TempCutsceneMgr.Character.Gus; m.textToUse = "Pick an attack, then a monster."; }).transform;
+        });
+        Add<DebugCombat>(Obj("DebugCombat"), d => d.combatTrigger = zone);
+    }
+
+    static GameObject Hero(string name, bool gus)
+    {
+        var hero = Engine.Asset(Obj(name));
+        hero.AddComponent<MeshRenderer>();
+        var anim = hero.AddComponent<Animation>();
+        Add<HeroScript>(hero, h =>
+        {
+            h.health1 = new[] { 60f }; h.baseDmg1 = new[] { 10f }; h.baseDmg2 = new[] { 15f }; h.baseDmg3 = new[] { 12f };
+            h.randDmg1 = new[] { 3f }; h.randDmg2 = new[] { 3f }; h.randDmg3 = new[] { 3f };
+        });
+        var right = Obj("RHand", hero, 0.5f, 1, 0);
+        right.tag = gus ? "GusRHand" : "NicoRHand";
+        if (gus)
+        {
+            Obj("LHand", hero, -0.5f, 1, 0).tag = "GusLHand";
+            var rig = Obj("GloveRig", hero);
+            Obj("wpn_glove", rig);
+            Add<GusGloveHelper>(rig, g => Set(g, "location", right.transform));
+            Add<GusAnimationController>(hero, a => a.animationTarget = anim);
+        }
+        else Add<NicoAnimationController>(hero, a => a.animationTarget = anim);
+        return hero;
+    }
+
+    static GameObject Weapon(string name, System.Type controller)
+    {
+        var weapon = Engine.Asset(Obj(name));
+        var anim = weapon.AddComponent<Animation>();
+        if (controller != null) Set(weapon.AddComponent(controller), "animationTarget", anim);
+        return weapon;
+    }
+
+    static GameObject TurnEnemy(string name, System.Type controller)
+    {
+        var enemy = Engine.Asset(Solid(name, Vector3.zero, new Vector3(2, 3, 2), false));
+        enemy.tag = "Enemy";
+        var anim = enemy.AddComponent<Animation>();
+        Add<EnemyScript>(enemy, e =>
+        {
+            e.enemy_name = name;
+            e.levelDist = new int[14]; e.expVal = System.Linq.Enumerable.Repeat(25, 14).ToArray(); e.rarity = System.Linq.Enumerable.Repeat(1, 14).ToArray();
+            e.health1 = new[] { 20f }; e.health2 = new float[0];
+            e.baseDmg1 = new[] { 6f }; e.baseDmg2 = new[] { 8f }; e.baseDmg3 = new[] { 10f };
+            e.randDmg1 = new[] { 2f }; e.randDmg2 = new[] { 2f }; e.randDmg3 = new[] { 2f };
+        });
+        Set(enemy.AddComponent(controller), "animationTarget", anim);
+        return enemy;
     }
 
     /// <summary>A bag or bomb the monster throws: a swipeable body on the trash layer.</summary>

@@ -1,0 +1,90 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using State = TrashersGameManager.GameState;
+
+public class TurnCombatTests
+{
+    static string Click(Vector3 world) { var s = Camera.main.WorldToScreenPoint(world); return $"click {s.x} {s.y}"; }
+    static GameObject View => Engine.Live.First(g => g.name == "CombatLens");
+    static string ClickOn(GameObject target) { var s = View.GetComponent<Camera>().WorldToScreenPoint(target.transform.position + new Vector3(0, 1, 0)); return $"click {s.x} {s.y}"; }
+    static GameObject[] Enemies => Engine.Live.Where(g => g.tag == "Enemy" && g.GetComponent<EnemyScript>() != null).ToArray();
+    static string Title => Engine.Live.First(g => g.name == "VictoryTitle").GetComponent<SpriteText>().Text;
+
+    /// <summary>Each hero's turn: the first attack, then the first enemy as its target.</summary>
+    static void Fight(Game game, System.Func<bool> until)
+    {
+        for (int i = 0; i < 400 && !until(); i++)
+        {
+            if (Program.Visible<UIButton>("Attack1Button") != null) game.Do("press Attack1Button");
+            else if (game.Show().Contains("Choose Enemy To Attack") && Enemies.Length > 0) game.Do(ClickOn(Enemies[0]));
+            else game.Do("wait 0.3");
+        }
+    }
+
+    [Fact]
+    public void DrivingIntoTheZoneStartsATurnBasedFightWonForXp()
+    {
+        using var game = new Game("s3");
+        var main = Camera.main.gameObject;
+        game.Do("wait 0.5", Click(Scenes.CombatZonePosition));
+        Assert.True(game.Until(() => TrashersGameManager.CurrentGameState == State.Combat, 6));
+        Assert.False(main.active);
+        Assert.Equal("musicBattleIntro", GameObject.Find("MusicMgr").GetComponent<AudioSource>().clip.name);
+        Assert.True(game.Until(() => Program.Visible<UIButton>("Attack1Button") != null, 10));
+        game.Do("press Attack1Button");
+        Assert.Contains("Choose Enemy To Attack", game.Show());
+        game.Do("click 5 630", "wait 1");
+        Assert.Contains("Choose Enemy To Attack", game.Show());
+        var target = Enemies[0];
+        game.Do(ClickOn(target));
+        Assert.True(game.Until(() => Engine.Live.Any(g => g.name == "DamageText(Clone)"), 15));
+        Assert.True(target.GetComponent<EnemyScript>().getHealth() < 20f);
+        Fight(game, () => Title != "");
+        Assert.Equal("VICTORY!", Title);
+        Assert.Contains("XP POINTS", game.Show());
+        game.Do("press AcceptButton");
+        Assert.Equal(State.Exploring, TrashersGameManager.CurrentGameState);
+        Assert.True(main.active);
+        Assert.Empty(Enemies);
+        Vector3 at = GameObject.FindWithTag("Player").transform.position;
+        game.Do(Click(Vector3.zero), "wait 4");
+        Assert.NotEqual(at, GameObject.FindWithTag("Player").transform.position);
+    }
+
+    [Fact]
+    public void BothHeroesDownIsADefeat()
+    {
+        using var game = new Game("s3");
+        game.Do("wait 0.5", "key C");
+        Assert.True(game.Until(() => Program.Visible<UIButton>("Attack1Button") != null, 10));
+        foreach (var hero in Engine.Live.Select(g => g.GetComponent<HeroScript>()).Where(h => h != null)) hero.damage(1000f);
+        game.Do("wait 0.5");
+        Assert.Equal("DEFEAT!", Title);
+        game.Do("press AcceptButton");
+        Assert.Equal(State.Exploring, TrashersGameManager.CurrentGameState);
+    }
+
+    [Fact]
+    public void TheDebugKeyStartsTheZonesFightOnce()
+    {
+        using var game = new Game("u1");
+        game.Do("wait 0.5", "key C", "wait 0.5");
+        Assert.Equal(State.Combat, TrashersGameManager.CurrentGameState);
+        Assert.Equal(2, Enemies.Length);
+        game.Do("key C", "wait 0.5");
+        Assert.Equal(2, Enemies.Length);
+    }
+
+    [Fact]
+    public void OnLevelOneTheZonesTutorialComesFirst()
+    {
+        using var game = Game.Level1();
+        game.Do(Click(Scenes.CombatZonePosition));
+        Assert.True(game.Until(() => game.Show().Contains("Pick an attack, then a monster."), 6));
+        Assert.Empty(Enemies);
+        game.Do("click 5 5", "wait 0.5");
+        Assert.Equal(State.Combat, TrashersGameManager.CurrentGameState);
+        Assert.Equal(2, Enemies.Length);
+    }
+}
