@@ -30,6 +30,7 @@ public static partial class Scenes
     static Scenes()
     {
         foreach (var name in Levels.Keys) { string n = name; Table[n] = () => BuildLevel(n); }
+        Comics();
     }
 
     /// <summary>Where things stand on the ground (y up, the ground's top at y 0).</summary>
