@@ -88,7 +88,8 @@ public static partial class Scenes
         Add<LevelEndTrigger>(Solid("GoalZone", GoalPosition + new Vector3(0, 1, 0), new Vector3(8, 2, 8), true));
         Hazards();
         if (name == "s1") Tutorials();
-        Add<TrashCollectionGame>(Solid("CollectionSite", SitePosition, Zone, true), t =>
+        var site = Solid("CollectionSite", SitePosition, Zone, true);
+        Add<TrashCollectionGame>(site, t =>
         {
             t.xpTestPrefab = plusText;
             t.aluminiumTypeEnabled = t.paperTypeEnabled = t.plasticTypeEnabled = true;
@@ -99,8 +100,16 @@ public static partial class Scenes
             t.garbageValue = 3;
             t.speedReward = true;
         });
+        var heap = Engine.Asset(Obj("TrashHeap"));
+        heap.AddComponent<MeshRenderer>();
+        Add<EntitySpawnAreas>(site, a => { a.spawnAreaParent = Markers("SiteArea", SiteMarkers); a.isEnemy = false; a.addtlTrash = 1; a.trashPrefabs = new[] { heap.transform }; });
         for (int e = 0; e < level.Enemies; e++)
-            Roamer("Junkster" + (e + 1), EnemyStarts[e], level.Number == 3 && e == level.Enemies - 1);
+        {
+            var enemy = Roamer("Junkster" + (e + 1), EnemyStarts[e], level.Number == 3 && e == level.Enemies - 1);
+            var at = EnemyStarts[e];
+            Add<EntitySpawnAreas>(enemy, a => a.spawnAreaParent = Markers("EnemyArea" + (e + 1), new[] { at, at + new Vector3(10, 0, 0), at + new Vector3(0, 0, 10) }));
+        }
+        Dressing(heap);
         Hud();
         Arena();
         TurnBasedZone(name == "s1");
@@ -108,6 +117,56 @@ public static partial class Scenes
     }
 
     public static readonly Vector3 SitePosition = new Vector3(50, 1, -10);
+    static readonly Vector3[] SiteMarkers = { SitePosition, new Vector3(-50, 1, 10), new Vector3(-10, 1, 50), new Vector3(50, 1, 30), new Vector3(30, 1, 50) };
+
+    /// <summary>A spawn-area parent whose children mark the places something may start.</summary>
+    static Transform Markers(string name, Vector3[] places)
+    {
+        var area = Obj(name);
+        for (int i = 0; i < places.Length; i++)
+        {
+            var marker = Obj("Marker" + i, area, places[i].x, places[i].y, places[i].z);
+            var c = marker.AddComponent<BoxCollider>();
+            c.isTrigger = true;
+        }
+        return area.transform;
+    }
+
+    /// <summary>Props around the ground: extra trash heaps, trees turned and scaled at random, a mailbox the level may swap,
+    /// a scrolling river, a sign facing the camera, the HUD's screen textures.</summary>
+    static void Dressing(GameObject heap)
+    {
+        var extra = Obj("AdditionalTrash");
+        var spots = new[] { (-70, -70), (-70, 70), (70, -70), (70, 70), (-80, 0), (0, 80) };
+        for (int i = 0; i < spots.Length; i++)
+            Obj("Spot" + i, extra, spots[i].Item1, 0, spots[i].Item2).AddComponent<BoxCollider>().isTrigger = true;
+        Add<AdditionalTrash>(extra, a => { a.addtlTrash = 1; a.trashPrefabs = new[] { heap.transform }; });
+        for (int i = 0; i < 3; i++)
+        {
+            var tree = Obj("Tree" + (i + 1), (Transform)null, -90 + i * 10, 0, 90);
+            tree.AddComponent<MeshRenderer>();
+            Add<RandomizeRotation>(tree, r => r.LockToY = 90);
+            Add<AdjustScale>(tree, a => a.DoScale = true);
+        }
+        var broken = Engine.Asset(Obj("BrokenMailbox"));
+        broken.AddComponent<MeshRenderer>();
+        var mailbox = Obj("Mailbox", (Transform)null, 90, 0, 90);
+        mailbox.AddComponent<MeshRenderer>();
+        Add<SwitchPrefab>(mailbox, m => m.Prefab = broken);
+        var river = Obj("River", (Transform)null, 0, 0, 95);
+        river.AddComponent<MeshRenderer>();
+        Add<AnimatedUVs>(river, a => a.uvAnimationRate = new Vector2(0.5f, 0));
+        var sign = Obj("Sign", (Transform)null, -20, 3, 10);
+        sign.AddComponent<MeshRenderer>();
+        sign.AddComponent<CardFaceCam>();
+        foreach (var name in new[] { "HudFrameLeft", "HudFrameRight" })
+        {
+            var frame = Obj(name);
+            frame.tag = "HUD";
+            frame.AddComponent<GUITexture>().enabled = false;
+        }
+        Obj("HUDInit").AddComponent<HUDInit>();
+    }
     public static readonly Vector3[] EnemyStarts = { new Vector3(-60, 0, -60), new Vector3(60, 0, -60), new Vector3(-60, 0, 60), new Vector3(80, 0, 20) };
 
     /// <summary>A roaming enemy with its patrol trigger and the arena monster it starts.</summary>
@@ -157,7 +216,7 @@ public static partial class Scenes
             e.TimeInAttackState = 6f;
             e.stunnedFX = Obj("StunPoint", monster, 0, 3, 0).transform;
             e.hitFX = Effect("HitFX");
-            e.explosionFX = Effect("ExplosionFX");
+            e.explosionFX = Burst("ExplosionFX");
         });
         return monster;
     }
@@ -168,6 +227,20 @@ public static partial class Scenes
         var fx = Engine.Asset(Obj(name));
         fx.AddComponent<MeshRenderer>();
         Add<DestroyObject>(fx, d => d.frameCountDelay = 10);
+        return fx;
+    }
+
+    /// <summary>An effect made of parts that each go after a few frames; the root goes once they have.</summary>
+    static GameObject Burst(string name)
+    {
+        var fx = Engine.Asset(Obj(name));
+        fx.AddComponent<DestroyWhenNoChildren>();
+        for (int i = 0; i < 3; i++)
+        {
+            var part = Obj(name + "Part" + i, fx);
+            part.AddComponent<MeshRenderer>();
+            Add<DestroyObject>(part, d => d.frameCountDelay = 10 + 5 * i);
+        }
         return fx;
     }
 

@@ -135,7 +135,12 @@ public class UIButton : MonoBehaviour, IUIObject
             Debug.LogError($"{name}: {scriptWithMethodToInvoke.GetType().Name} has no method {methodToInvoke}");
     }
 
-    /// <summary>Drags this button and drops it on another; a drop nobody handles is cancelled.</summary>
+    Vector3 dragStart;
+
+    /// <summary>
+    /// Drags this button onto another: pressed and carried there this frame, dropped at the start
+    /// of the next. A drop nobody handles is cancelled: the button goes back to where the drag began.
+    /// </summary>
     public void DragOnto(UIButton target)
     {
         UIManager.instance.hitFrame = Engine.FrameCount;
@@ -143,15 +148,21 @@ public class UIButton : MonoBehaviour, IUIObject
         if (!isDraggable) { SendInput(POINTER_INFO.INPUT_EVENT.RELEASE_OFF); return; }
         IsDragging = true;
         DropHandled = false;
-        target.DragDrop(EZDragDropEvent.Dropped, this);
-        SendInput(POINTER_INFO.INPUT_EVENT.RELEASE_OFF);
-        if (!DropHandled) CancelDrag();
+        dragStart = transform.position;
+        transform.position = target.transform.position;
+        Engine.NextFrame(() =>
+        {
+            target.DragDrop(EZDragDropEvent.Dropped, this);
+            SendInput(POINTER_INFO.INPUT_EVENT.RELEASE_OFF);
+            if (!DropHandled) CancelDrag();
+        });
     }
 
     public void CancelDrag()
     {
         if (!IsDragging) return;
         IsDragging = false;
+        if (!DropHandled) transform.position = dragStart;
         DragDrop(EZDragDropEvent.CancelDone, this);
     }
 }

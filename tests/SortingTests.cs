@@ -13,7 +13,8 @@ public class SortingTests
     static Game AtTheSite(string level)
     {
         var game = level == "s1" ? Game.Level1() : new Game(level);
-        game.Do("wait 0.5", Click(Scenes.SitePosition));
+        game.Do("wait 0.5");
+        game.Do(Click(GameObject.Find("CollectionSite").transform.position));
         Assert.True(game.Until(() => TrashersGameManager.CurrentGameState != State.Exploring));
         return game;
     }

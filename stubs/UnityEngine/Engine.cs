@@ -33,6 +33,7 @@ namespace UnityEngine
         public static T Asset<T>(T o) where T : Object
         {
             GameObject g = o as GameObject ?? (o as Component)?.gameObject;
+            g.transform.root.gameObject.asset = true;
             foreach (var c in g.GetComponentsInChildren(typeof(Transform))) { live.Remove(c.gameObject); unawakened.RemoveAll(x => x.gameObject == c.gameObject); }
             return o;
         }
@@ -195,6 +196,20 @@ namespace UnityEngine
             else if (o is Transform t) DestroyNow(t.gameObject);
             else if (o is Component comp) { comp.destroyed = true; comp.gameObject.components.Remove(comp); }
             else o.destroyed = true;
+        }
+
+        /// <summary>Unity's serializer leaves no serialized array, list or string of a script null.</summary>
+        internal static void InitSerialized(Component c)
+        {
+            for (var k = c.GetType(); k != null && k.Assembly != typeof(Engine).Assembly; k = k.BaseType)
+                foreach (var f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) != null) continue;
+                    Type t = f.FieldType;
+                    if (t == typeof(string)) f.SetValue(c, "");
+                    else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                    else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+                }
         }
 
         // Instantiate: a deep copy of the tree; references inside the tree point at the copies.

@@ -38,7 +38,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool selfActive = true, keepOnLoad;
+        internal bool selfActive = true, keepOnLoad, asset;
         public string tag = "Untagged";
         public int layer;
 
@@ -65,6 +65,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(t, true);
             c.gameObject = this;
+            Engine.InitSerialized(c);
             components.Add(c);
             Engine.Awaken(c);
             return c;
@@ -180,13 +181,18 @@ namespace UnityEngine
             set
             {
                 Vector3 p = position; Quaternion r = rotation;
-                parentT?.children.Remove(this);
-                parentT = value;
-                value?.children.Add(this);
+                SetParentLocal(value);
                 position = p; rotation = r;
             }
         }
-        internal void SetParentLocal(Transform p) { parentT?.children.Remove(this); parentT = p; p?.children.Add(this); }
+        internal void SetParentLocal(Transform p)
+        {
+            parentT?.children.Remove(this);
+            parentT = p;
+            p?.children.Add(this);
+            // What is put inside an asset becomes part of the asset.
+            if (p != null && p.root.gameObject.asset) Engine.Asset(gameObject);
+        }
         public Transform root => parentT == null ? this : parentT.root;
 
         Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
