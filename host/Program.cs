@@ -20,6 +20,12 @@ public static class Program
     {
         string dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "trashers");
         Directory.CreateDirectory(dir);
+        // Two starts: the splash screens, and the gallery that nothing in the game loads.
+        if (args.Length > 0 && args[0] != "gallery")
+        {
+            Console.Error.WriteLine("usage: trashers [gallery]");
+            return 1;
+        }
         Start(Path.Combine(dir, "playerprefs.txt"), args.Length > 0 ? args[0] : "splash");
         Console.WriteLine("Commands: wait S | click X Y | rclick X Y | key K | press NAME | drag NAME ONTO | slide NAME V | show | quit");
         string line;

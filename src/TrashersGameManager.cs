@@ -71,7 +71,7 @@ public class TrashersGameManager : MonoBehaviour
     private float bronzeTime, silverTime, goldTime;
     private bool levelHasBoss;
     private GameObject bossEncounter;
-    private int maxTrash, gameOverTrash, midPointTrash, trashLeft, trashCollectedCount, enemiesDefeated;
+    private int maxTrash, gameOverTrash, midPointTrash, trashLeft, precollected, trashCollectedCount, enemiesDefeated;
 
     private GameObject activeTrashGame;
     private Camera combatReturnCamera, combatCamera;
@@ -320,7 +320,7 @@ public class TrashersGameManager : MonoBehaviour
         levelFileName = fileName;
         this.collectToBattle = collectToBattle;
         this.numEnemiesToDefeat = numEnemiesToDefeat;
-        trashLeft = -precollectedTrash.Count;
+        precollected = precollectedTrash.Count;
         trashCollectedCount = 0;
         enemiesDefeated = 0;
         speedBoost = 0f;
@@ -361,7 +361,7 @@ public class TrashersGameManager : MonoBehaviour
     {
         this.maxTrash = maxTrash;
         this.numEnemiesToDefeat = numEnemiesToDefeat;
-        trashLeft += maxTrash;
+        trashLeft = maxTrash - precollected;
         midPointTrash = Mathf.RoundToInt(maxTrash * levelTrashMultiplier);
         gameOverTrash = maxTrash + midPointTrash;
     }
@@ -460,13 +460,8 @@ public class TrashersGameManager : MonoBehaviour
             Destroy(encounteredPatrol);
             encounteredPatrol = null;
         }
-        int total = PlayerPrefs.GetInt("EnemiesDefeated") + 1;
-        PlayerPrefs.SetInt("EnemiesDefeated", total);
-        PlayerPrefs.Save();
-        if (total == 5) Award(Cheevos.EnemiesDefeatedFive);
-        if (total == 25) Award(Cheevos.EnemiesDefeatedTwentyFive);
-        if (total == 50) Award(Cheevos.EnemiesDefeatedFifty);
-        if (total == 100) Award(Cheevos.EnemiesDefeatedOneHundred);
+        CountTowards("EnemiesDefeated", (5, Cheevos.EnemiesDefeatedFive), (25, Cheevos.EnemiesDefeatedTwentyFive),
+            (50, Cheevos.EnemiesDefeatedFifty), (100, Cheevos.EnemiesDefeatedOneHundred));
         if (encounteredBoss)
         {
             encounteredBoss = false;
@@ -484,13 +479,8 @@ public class TrashersGameManager : MonoBehaviour
     public void SortingGameComplete(int garbageValue)
     {
         trashLeft = Mathf.Max(0, trashLeft - garbageValue);
-        int wins = PlayerPrefs.GetInt("SortingWins") + 1;
-        PlayerPrefs.SetInt("SortingWins", wins);
-        PlayerPrefs.Save();
-        if (wins == 5) Award(Cheevos.SortingMasterFive);
-        if (wins == 10) Award(Cheevos.SortingMasterTen);
-        if (wins == 25) Award(Cheevos.SortingMasterTwentyFive);
-        if (wins == 50) Award(Cheevos.SortingMasterFifty);
+        CountTowards("SortingWins", (5, Cheevos.SortingMasterFive), (10, Cheevos.SortingMasterTen),
+            (25, Cheevos.SortingMasterTwentyFive), (50, Cheevos.SortingMasterFifty));
     }
 
     // Legacy drag latch of the old sorting prototype: one piece held at a time.
@@ -506,6 +496,18 @@ public class TrashersGameManager : MonoBehaviour
     public static string AchievementName(Cheevos cheevo)
     {
         return string.Concat(cheevo.ToString().Select((c, i) => i > 0 && char.IsUpper(c) ? " " + c : c.ToString()));
+    }
+
+    /// <summary>Adds one to a saved count and awards the achievement of the tier it reaches.</summary>
+    private void CountTowards(string key, params (int count, Cheevos cheevo)[] tiers)
+    {
+        int total = PlayerPrefs.GetInt(key) + 1;
+        PlayerPrefs.SetInt(key, total);
+        PlayerPrefs.Save();
+        foreach (var tier in tiers)
+        {
+            if (total == tier.count) Award(tier.cheevo);
+        }
     }
 
     private void Award(Cheevos cheevo)
