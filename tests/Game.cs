@@ -53,5 +53,10 @@ public class Game : IDisposable
         return this;
     }
 
-    public void Dispose() => File.Delete(Prefs);
+    public void Dispose()
+    {
+        File.Delete(Prefs);
+        // No script may have thrown or sent a message nobody receives.
+        Assert.Empty(Engine.Errors);
+    }
 }
