@@ -152,7 +152,6 @@ namespace UnityEngine
         public AnimationClip clip;
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
-        public void AddClip(AnimationClip c, string name) => states[name] = new AnimationState { name = name, length = c.length };
         // A clip the scene did not give is a blank placeholder of one second.
         public AnimationState this[string name]
         {

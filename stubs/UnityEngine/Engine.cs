@@ -147,7 +147,6 @@ namespace UnityEngine
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float delay) => invokes.Add((mb, method, Time.time + delay));
         internal static void CancelInvokes(MonoBehaviour mb) => invokes.RemoveAll(i => i.mb == (object)mb);
-        public static int PendingInvokes(MonoBehaviour mb) => invokes.Count(i => i.mb == (object)mb);
         static void RunInvokes()
         {
             var due = invokes.Where(i => i.due <= Time.time + 1e-4f).OrderBy(i => i.due).ToList();

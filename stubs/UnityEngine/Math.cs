@@ -234,8 +234,6 @@ namespace UnityEngine
         public Vector3 max => center + extents;
         public bool Intersects(Bounds o) =>
             min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
-        public bool Contains(Vector3 p) =>
-            p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
         // Slab test; returns the distance along the ray to the entry point.
         public bool IntersectRay(Ray ray, out float distance)
         {

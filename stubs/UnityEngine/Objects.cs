@@ -23,7 +23,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object o) { if (o) Engine.DestroyLater(o); }
-        public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -207,7 +206,6 @@ namespace UnityEngine
             set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -219,7 +217,6 @@ namespace UnityEngine
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 point) { if ((point - position).sqrMagnitude > 0) rotation = Quaternion.LookRotation(point - position); }
         public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
-        public void Translate(Vector3 d) => position += d;
 
         public int childCount => children.Count;
         public int GetChildCount() => children.Count;
@@ -229,7 +226,6 @@ namespace UnityEngine
             if (n.Contains('/')) { var t = this; foreach (var part in n.Split('/')) { t = t?.FindChild(part); } return t; }
             return children.FirstOrDefault(c => c.name == n);
         }
-        public Transform Find(string n) => FindChild(n);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled;
         static readonly HashSet<int> buttonsDown = new HashSet<int>();
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         /// <summary>The host: the mouse is at (x, y), y up from the bottom, with a button pressed this frame (or none with -1).</summary>
         public static void Feed(float x, float y, int button)
@@ -42,15 +41,15 @@ namespace UnityEngine
             if (button >= 0) buttonsDown.Add(button);
         }
         public static void FeedKey(KeyCode k) => keysDown.Add(k);
-        public static void FeedAxis(string axis, float v) => axes[axis] = v;
-        internal static void EndFrame() { buttonsDown.Clear(); keysDown.Clear(); axes.Clear(); }
+        internal static void EndFrame() { buttonsDown.Clear(); keysDown.Clear(); }
         internal static void Clear() { EndFrame(); mousePosition = Vector3.zero; }
 
         public static bool GetMouseButtonDown(int b) => buttonsDown.Contains(b);
         public static bool GetKeyDown(KeyCode k) => keysDown.Contains(k);
         public static bool GetKeyDown(string name) => name == "mouse 0" ? buttonsDown.Contains(0) : Enum.TryParse(name, true, out KeyCode k) && keysDown.Contains(k);
         public static bool GetKey(string name) => GetKeyDown(name);
-        public static float GetAxis(string axis) => axes.TryGetValue(axis, out var v) ? v : 0f;
+        // No scroll wheel or joystick here.
+        public static float GetAxis(string axis) => 0f;
         // A desktop player: no touches.
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
