@@ -42,6 +42,9 @@ public class Game : IDisposable
     }
     public static TrashersGameManager Manager => TrashersGameManager.Instance;
 
+    /// <summary>A click on the ground point the main camera shows there.</summary>
+    public static string Click(Vector3 world) { var s = Camera.main.WorldToScreenPoint(world); return $"click {s.x} {s.y}"; }
+
     /// <summary>Starts the program again on the same saved preferences.</summary>
     public void Restart(string scene = "splash") => Program.Start(Prefs, scene);
 

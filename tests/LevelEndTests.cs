@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 using State = TrashersGameManager.GameState;
 
 public class LevelEndTests
 {
-    static string Click(Vector3 world) { var s = Camera.main.WorldToScreenPoint(world); return $"click {s.x} {s.y}"; }
     static Vector3 TruckPosition => GameObject.FindWithTag("Player").transform.position;
 
     [Fact]

@@ -2,12 +2,12 @@ using System.Linq;
 using Pathfinding;
 using UnityEngine;
 using Xunit;
+using static Game;
 using State = TrashersGameManager.GameState;
 
 public class LevelTests
 {
     static Vector3 Screen(Vector3 world) => Camera.main.WorldToScreenPoint(world);
-    static string Click(Vector3 world) { var s = Screen(world); return $"click {s.x} {s.y}"; }
     static GameObject Truck => GameObject.FindWithTag("Player");
 
     [Fact]

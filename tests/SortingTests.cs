@@ -1,11 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 using State = TrashersGameManager.GameState;
 
 public class SortingTests
 {
-    static string Click(Vector3 world) { var s = Camera.main.WorldToScreenPoint(world); return $"click {s.x} {s.y}"; }
 
     static EZDraggableTrash Flying() =>
         Engine.Live.Select(g => g.GetComponent<EZDraggableTrash>()).FirstOrDefault(t => t != null && !t.dunking && Program.Visible<UIButton>(t.name) != null);

@@ -1,11 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game;
 using State = TrashersGameManager.GameState;
 
 public class TurnCombatTests
 {
-    static string Click(Vector3 world) { var s = Camera.main.WorldToScreenPoint(world); return $"click {s.x} {s.y}"; }
     static GameObject View => Engine.Live.First(g => g.name == "CombatLens");
     static string ClickOn(GameObject target) { var s = View.GetComponent<Camera>().WorldToScreenPoint(target.transform.position + new Vector3(0, 1, 0)); return $"click {s.x} {s.y}"; }
     static GameObject[] Enemies => Engine.Live.Where(g => g.tag == "Enemy" && g.GetComponent<EnemyScript>() != null).ToArray();

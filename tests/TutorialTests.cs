@@ -1,10 +1,10 @@
 using UnityEngine;
 using Xunit;
+using static Game;
 using State = TrashersGameManager.GameState;
 
 public class TutorialTests
 {
-    static string Click(Vector3 world) { var s = Camera.main.WorldToScreenPoint(world); return $"click {s.x} {s.y}"; }
     static Transform Truck => GameObject.FindWithTag("Player").transform;
 
     [Fact]
