@@ -31,7 +31,12 @@ public static partial class Scenes
     {
         foreach (var name in Levels.Keys) { string n = name; Table[n] = () => BuildLevel(n); }
         Comics();
+        Physics.IgnoreLayerCollision(MonsterLayer, TruckZoneLayer);
     }
+
+    /// <summary>The project's layers beside the truck's 12: roaming monsters, and the zones only the truck may enter,
+    /// which the project's collision settings keep apart.</summary>
+    public const int MonsterLayer = 9, TruckZoneLayer = 10;
 
     /// <summary>Where things stand on the ground (y up, the ground's top at y 0).</summary>
     public static readonly Vector3 GoalPosition = new Vector3(60, 0, 60);
@@ -43,6 +48,13 @@ public static partial class Scenes
         var c = g.AddComponent<BoxCollider>();
         c.size = size;
         c.isTrigger = trigger;
+        return g;
+    }
+
+    static GameObject TruckZone(string name, Vector3 pos, Vector3 size, Transform parent = null)
+    {
+        var g = Solid(name, pos, size, true, parent);
+        g.layer = TruckZoneLayer;
         return g;
     }
 
@@ -85,7 +97,7 @@ public static partial class Scenes
             d.pelletParent = pellets.transform;
         });
 
-        Add<LevelEndTrigger>(Solid("GoalZone", GoalPosition + new Vector3(0, 1, 0), new Vector3(8, 2, 8), true));
+        Add<LevelEndTrigger>(TruckZone("GoalZone", GoalPosition + new Vector3(0, 1, 0), new Vector3(8, 2, 8)));
         Hazards();
         if (name == "s1") Tutorials();
         var site = Solid("CollectionSite", SitePosition, Zone, true);
@@ -174,6 +186,7 @@ public static partial class Scenes
     {
         var enemy = Obj(name, (Transform)null, at.x, at.y, at.z);
         enemy.tag = "Enemy";
+        enemy.layer = MonsterLayer;
         enemy.AddComponent<MeshRenderer>();
         var cc = enemy.AddComponent<CharacterController>();
         cc.radius = 1.5f; cc.height = 2; cc.center = new Vector3(0, 1, 0);
@@ -390,15 +403,17 @@ public static partial class Scenes
         foreach (var (name, at, type) in new[] { ("LifterObstacle", LifterZone, ObstacleTrigger.ObstacleType.Lifter),
             ("SuperLifterObstacle", SuperLifterZone, ObstacleTrigger.ObstacleType.SuperLifter), ("CraneObstacle", CraneZone, ObstacleTrigger.ObstacleType.Crane) })
         {
-            var o = Solid(name, at, Zone, true);
+            var o = TruckZone(name, at, Zone);
+            // A solid body inside the trigger: the way round it is the only way past.
+            Solid(name + "Body", Vector3.zero, new Vector3(4, 2, 4), false, o.transform);
             Add<ObstacleTrigger>(o, t => { t.typeOfObstacle = type; t.obstacleAnimation = o.AddComponent<Animation>(); });
         }
-        var gap = Solid("Gap", GapZone, Zone, true);
+        var gap = TruckZone("Gap", GapZone, Zone);
         var bridge = Obj("Bridge", gap);
         bridge.AddComponent<MeshRenderer>();
         Add<HullExtenderTrigger>(gap, h => { h.extenderObject = bridge.AddComponent<Animation>(); h.rootOffset = new Vector3(0, 0, 0.01f); });
-        Add<FlipHullExtendTrigger>(Solid("GapFarSide", new Vector3(6, 0, -6), Zone, true, gap.transform));
-        var sound = Solid("SoundZone", AudioZone, Zone, true);
+        Add<FlipHullExtendTrigger>(TruckZone("GapFarSide", new Vector3(6, 0, -6), Zone, gap.transform));
+        var sound = TruckZone("SoundZone", AudioZone, Zone);
         sound.AddComponent<AudioSource>().clip = new AudioClip { name = "ambience" };
         sound.AddComponent<AudioPlayOnce>();
     }
@@ -421,7 +436,7 @@ public static partial class Scenes
         });
         var offstage = new Vector3(0, -500, 0);
         TempCutsceneMgr Dialog(string name, Vector3 at, TempCutsceneMgr.Character who, string text, TempCutsceneMgr next = null) =>
-            Add<TempCutsceneMgr>(Solid(name, at, Zone, true), t => { t.charToUse = who; t.textToUse = text; t.NextCutscene = next ? next.transform : null; });
+            Add<TempCutsceneMgr>(TruckZone(name, at, Zone), t => { t.charToUse = who; t.textToUse = text; t.NextCutscene = next ? next.transform : null; });
         // A chain's later dialog comes first, so a click that ends one dialog is not read again by the next.
         var second = Dialog("TutorialStart2", offstage, TempCutsceneMgr.Character.Nico, "Drive over trash to pick it up.");
         Dialog("TutorialStart1", offstage, TempCutsceneMgr.Character.Gus, "Tap the ground to drive the truck.", second).ActivateOnLevelStart = true;
@@ -430,7 +445,7 @@ public static partial class Scenes
         Dialog("TempCutsceneCombat2", offstage, TempCutsceneMgr.Character.Nico, "It's stunned: swipe it!");
         Dialog("TempCutsceneTrash1", offstage, TempCutsceneMgr.Character.Nico, "Drag each piece into its bin.");
         Dialog("TempCutsceneSkiff", offstage, TempCutsceneMgr.Character.Skiff, "Tap the skiff to stun a monster.");
-        Add<InfoScreenTrigger>(Solid("InfoZone", InfoZone, Zone, true), i =>
+        Add<InfoScreenTrigger>(TruckZone("InfoZone", InfoZone, Zone), i =>
         {
             i.drawTextBox = true; i.textBox = "The meter shows the waste left in the level."; i.textBoxWidth = 400; i.textBoxHeight = 100; i.textBoxYoffset = -120;
             i.drawImage = true; i.imageWidth = 200; i.imageHeight = 100;
@@ -514,7 +529,11 @@ public static partial class Scenes
             Set(m, "NicoWeaponFXTransform", Obj("NicoWeaponFX", arena, -2, 1, -11).transform);
             Set(m, "trashBag", new[] { Thrown("TrashBag", false), Thrown("TrashBag2", false), Thrown("TrashBag3", false) });
             Set(m, "toxicBomb", Thrown("ToxicBomb", true));
-            foreach (var fx in new[] { "NicoGunFireFX", "stunnedFX", "SkiffPoopDrops", "SkiffPoopSplat" }) Set(m, fx, Effect(fx));
+            foreach (var fx in new[] { "NicoGunFireFX", "SkiffPoopDrops", "SkiffPoopSplat" }) Set(m, fx, Effect(fx));
+            // The stun stars stay until the stun ends: CombatManager removes them itself.
+            var stars = Engine.Asset(Obj("stunnedFX"));
+            stars.AddComponent<MeshRenderer>();
+            Set(m, "stunnedFX", stars);
             Set(m, "trashPile", Obj("TrashPile", arena));
         });
         foreach (Transform t in new[] { skiffLeft.transform, skiffRight.transform }) t.GetChild(0).GetComponent<UIButton>().scriptWithMethodToInvoke = manager;
@@ -582,13 +601,13 @@ public static partial class Scenes
         Button("Attack3Button", attackPanels[2], script, "AttackThreeSelected");
         Button("AcceptButton", victoryPanel, script, "MessagePanelAccept");
 
-        var zone = Solid("CombatZone", CombatZonePosition, Zone, true);
+        var zone = TruckZone("CombatZone", CombatZonePosition, Zone);
         var main = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
         Add<CombatTrigger>(zone, t =>
         {
             t.combatArenaRef = arena; t.combatCamera = cam; t.returnToCamera = main;
             t.Enemies = new[] { TurnEnemy("JunkyardDog", typeof(JunkyardDogAnimationController)), TurnEnemy("Junklet", typeof(JunkletAnimationController)) };
-            if (tutorial) t.TutorialToUse = Add<TempCutsceneMgr>(Solid("TutorialCombatZone", new Vector3(0, -500, 0), Zone, true),
+            if (tutorial) t.TutorialToUse = Add<TempCutsceneMgr>(TruckZone("TutorialCombatZone", new Vector3(0, -500, 0), Zone),
                 m => { m.charToUse = TempCutsceneMgr.Character.Gus; m.textToUse = "Pick an attack, then a monster."; }).transform;
         });
         Add<DebugCombat>(Obj("DebugCombat"), d => d.combatTrigger = zone);
@@ -634,7 +653,7 @@ public static partial class Scenes
         Add<EnemyScript>(enemy, e =>
         {
             e.enemy_name = name;
-            e.levelDist = new int[14]; e.expVal = System.Linq.Enumerable.Repeat(25, 14).ToArray(); e.rarity = System.Linq.Enumerable.Repeat(1, 14).ToArray();
+            e.levelDist = new int[14]; e.expVal = System.Linq.Enumerable.Repeat(25, 14).ToArray(); e.rarity = System.Linq.Enumerable.Repeat(100, 14).ToArray();
             e.health1 = new[] { 20f }; e.health2 = new float[0];
             e.baseDmg1 = new[] { 6f }; e.baseDmg2 = new[] { 8f }; e.baseDmg3 = new[] { 10f };
             e.randDmg1 = new[] { 2f }; e.randDmg2 = new[] { 2f }; e.randDmg3 = new[] { 2f };

@@ -100,12 +100,12 @@ public static class Program
         return "";
     }
 
-    /// <summary>A widget is on screen when it is active, not hidden, and every panel above it is shown.</summary>
+    /// <summary>A widget is on screen when it is active, not hidden, not scaled to nothing, and every panel above it is shown.</summary>
     static bool OnScreen(Component c)
     {
         if (!c.gameObject.active || (c is UIButton b && b.IsHidden) || (c is UIProgressBar p && p.IsHidden)) return false;
         Vector3 l = c.transform.localPosition;
-        if (Math.Abs(l.z) >= 999f || l.y <= -1999f) return false;
+        if (Math.Abs(l.z) >= 999f || l.y <= -1999f || c.transform.localScale == Vector3.zero) return false;
         // A panel under a panel manager is on screen once brought in; a loose panel always is.
         for (var t = c.transform; t != null; t = t.parent)
             if (t.GetComponent<UIPanelBase>() is UIPanelBase panel && !panel.Shown && t.parent != null && t.parent.GetComponent<UIPanelManager>() != null) return false;

@@ -409,11 +409,19 @@ public class TrashersGameManager : MonoBehaviour
         if (combatCamera) combatCamera.gameObject.active = true;
     }
 
-    /// <summary>The truck touched a roaming enemy: the arena battle starts, once, from exploring.</summary>
+    /// <summary>
+    /// The truck touched a roaming enemy: the arena battle starts, once, from exploring, when
+    /// battles are open; before that the touch is a hit on the truck.
+    /// </summary>
     public void patrolEnemyEncountered(GameObject combatArena, GameObject enemyPrefab, GameObject player, bool enemyStunned, bool isBoss)
     {
         if (!isGameState(GameState.Exploring))
         {
+            return;
+        }
+        if (!GetCanFight())
+        {
+            player.SendMessage("CheckHit");
             return;
         }
         encounteredPatrol = null;
@@ -451,6 +459,7 @@ public class TrashersGameManager : MonoBehaviour
         ChangeGameState(GameState.Exploring);
         if (playerDied)
         {
+            encounteredBoss = false;
             return;
         }
         enemiesDefeated++;

@@ -125,21 +125,27 @@ public class UIButton : MonoBehaviour, IUIObject
     }
     void DragDrop(EZDragDropEvent evt, IUIObject dragObj) => dragDropDelegates?.Invoke(new EZDragDropParams(evt, dragObj));
 
-    /// <summary>A tap, as the host's press command makes it: the input events, then the method by name.</summary>
+    /// <summary>A tap, as the host's press command makes it: pressed this frame, then released on the next,
+    /// where the method by name is called.</summary>
     public void Tap()
     {
         UIManager.instance.hitFrame = Engine.FrameCount;
         SendInput(POINTER_INFO.INPUT_EVENT.PRESS);
-        SendInput(POINTER_INFO.INPUT_EVENT.TAP);
-        if (scriptWithMethodToInvoke != null && methodToInvoke != "" && !Engine.CallMessage(scriptWithMethodToInvoke, methodToInvoke, null))
-            Debug.LogError($"{name}: {scriptWithMethodToInvoke.GetType().Name} has no method {methodToInvoke}");
+        Engine.NextFrame(() =>
+        {
+            UIManager.instance.hitFrame = Engine.FrameCount;
+            SendInput(POINTER_INFO.INPUT_EVENT.TAP);
+            if (scriptWithMethodToInvoke != null && methodToInvoke != "" && !Engine.CallMessage(scriptWithMethodToInvoke, methodToInvoke, null))
+                Debug.LogError($"{name}: {scriptWithMethodToInvoke.GetType().Name} has no method {methodToInvoke}");
+        });
     }
 
     Vector3 dragStart;
 
     /// <summary>
     /// Drags this button onto another: pressed and carried there this frame, dropped at the start
-    /// of the next. A drop nobody handles is cancelled: the button goes back to where the drag began.
+    /// of the next, unless the drag was cancelled meanwhile. A drop nobody handles is cancelled: the
+    /// button goes back to where the drag began.
     /// </summary>
     public void DragOnto(UIButton target)
     {
@@ -152,6 +158,7 @@ public class UIButton : MonoBehaviour, IUIObject
         transform.position = target.transform.position;
         Engine.NextFrame(() =>
         {
+            if (!IsDragging) return;
             target.DragDrop(EZDragDropEvent.Dropped, this);
             SendInput(POINTER_INFO.INPUT_EVENT.RELEASE_OFF);
             if (!DropHandled) CancelDrag();

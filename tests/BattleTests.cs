@@ -13,9 +13,11 @@ public class BattleTests
     static float PlayerHealth => GameObject.Find("PlayerHealth").GetComponent<UIProgressBar>().Value;
     static string EndText => GameObject.Find("WinLossText").GetComponent<SpriteText>().Text;
 
-    /// <summary>Stands the named roaming enemy against the truck, which starts the battle.</summary>
+    /// <summary>Collects the level's collectToBattle pellets, which opens the battles, then stands the named
+    /// roaming enemy against the truck, which starts the battle.</summary>
     static void Meet(Game game, string enemy)
     {
+        for (int i = 0; i < Scenes.Levels[Application.loadedLevelName].CollectToBattle; i++) Game.Manager.trashCollected(null, 5);
         GameObject.Find(enemy).transform.position = new Vector3(3, 0, 0);
         Assert.True(game.Until(() => TrashersGameManager.CurrentGameState == State.Combat, 1));
     }
@@ -28,7 +30,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void EnemiesRoamStandStillWhenPausedAndPutTrashBack()
+    public void EnemiesRoamStandStillWhenPausedPutTrashBackAndSetOffNoZoneOfTheTruck()
     {
         using var game = new Game("s3");
         var enemy = GameObject.Find("Junkster1").transform;
@@ -40,6 +42,12 @@ public class BattleTests
         game.Do("wait 3");
         Assert.Equal(held, enemy.position);
         game.Do("press BackButton");
+        enemy.position = Scenes.GoalPosition;
+        game.Do("wait 0.5");
+        enemy.position = Scenes.CombatZonePosition - new Vector3(0, 1, 0);
+        game.Do("wait 0.5");
+        Assert.Equal(State.Exploring, TrashersGameManager.CurrentGameState);
+        Assert.NotNull(GameObject.Find("CombatZone"));
         var pellets = GameObject.Find("new_pellets").GetComponentsInChildren(typeof(TrashPellet)).Cast<TrashPellet>().Where(p => p.transform.position.z == 40).ToList();
         foreach (var p in pellets) p.Shrink();
         int waste = Game.Manager.GetTrashLeftInLevel();
@@ -57,6 +65,24 @@ public class BattleTests
         b.position = new Vector3(-57, 0, 0);
         game.Do("wait 3");
         Assert.True(Vector3.Distance(a.position, b.position) > 5f);
+    }
+
+    [Fact]
+    public void BeforeTheLevelsCollectToBattleATouchOnlyHitsTheTruckOnceAWhile()
+    {
+        using var game = new Game("s3");
+        game.Do("wait 0.5");
+        int waste = Game.Manager.GetTrashLeftInLevel();
+        var enemy = GameObject.Find("Junkster1").transform;
+        enemy.position = new Vector3(3, 0, 0);
+        game.Do("wait 1");
+        enemy.position = new Vector3(-60, 0, -60);
+        game.Do("wait 0.5");
+        enemy.position = new Vector3(3, 0, 0);
+        game.Do("wait 1");
+        Assert.Equal(State.Exploring, TrashersGameManager.CurrentGameState);
+        Assert.Equal(waste + 1, Game.Manager.GetTrashLeftInLevel());
+        Assert.Contains("button MonsterIcon_Red", game.Show());
     }
 
     [Fact]
@@ -118,6 +144,8 @@ public class BattleTests
         game.Do("press BackButton", "wait 0.1");
         Assert.True(!bag || bag.position != held);
         Assert.True(game.Until(() => Live("stunnedFX(Clone)") != null, 30));
+        game.Do("wait 1");
+        Assert.NotNull(Live("stunnedFX(Clone)"));
         game.Do("press SkiffButton");
         Assert.True(game.Until(() => EnemyHealth < 1f, 10));
         Assert.Equal(0.9f, EnemyHealth, 3);
@@ -145,13 +173,27 @@ public class BattleTests
     {
         using var game = new Game("s2");
         game.Do("wait 0.5");
-        GameObject.Find("Junkster2").transform.position = new Vector3(3, 0, 0);
-        Assert.True(game.Until(() => TrashersGameManager.CurrentGameState == State.Combat, 1));
+        Meet(game, "Junkster2");
         Assert.True(game.Until(() => Live("stunnedFX(Clone)") != null, 30));
         while (EndText == "" && Live("Pollutaur(Clone)") is GameObject monster)
             game.Do(ClickInArena(monster.transform.FindChild("Part2").position));
         game.Do("press OkButton");
         Assert.True(TrashersGameManager.isAchievementEarned(TrashersGameManager.Cheevos.BossOne));
         Assert.Contains("text AchievementName: \"Boss One\"", game.Show());
+    }
+
+    [Fact]
+    public void LosingToTheBossThenWinningAnotherFightEarnsNoBossAchievement()
+    {
+        using var game = new Game("s2");
+        game.Do("wait 0.5");
+        Meet(game, "Junkster2");
+        Assert.True(game.Until(() => EndText != "", 200));
+        Assert.Equal("Try Again", EndText);
+        game.Do("press OkButton", "key C");
+        TurnCombatTests.Fight(game, () => Program.Visible<UIButton>("AcceptButton") != null);
+        game.Do("press AcceptButton");
+        Assert.Equal(1, Game.Manager.GetCurrentLevelEnemiesDefeated());
+        Assert.False(TrashersGameManager.isAchievementEarned(TrashersGameManager.Cheevos.BossOne));
     }
 }

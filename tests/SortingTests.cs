@@ -10,6 +10,8 @@ public class SortingTests
     static EZDraggableTrash Flying() =>
         Engine.Live.Select(g => g.GetComponent<EZDraggableTrash>()).FirstOrDefault(t => t != null && !t.dunking && Program.Visible<UIButton>(t.name) != null);
 
+    static bool Failed => GameObject.Find("SuccessText").GetComponent<SpriteText>().Text == "Failure";
+
     static Game AtTheSite(string level)
     {
         var game = level == "s1" ? Game.Level1() : new Game(level);
@@ -67,7 +69,24 @@ public class SortingTests
     }
 
     [Fact]
-    public void OnLevelOneTheFirstGameWaitsForItsTutorial()
+    public void ADragInTheFrameTheGameFailsDropsNothing()
+    {
+        int failed;
+        using (var unplayed = AtTheSite("s3"))
+        {
+            Assert.True(unplayed.Until(() => Failed, 60));
+            failed = Engine.FrameCount;
+        }
+        using var game = AtTheSite("s3");
+        Assert.True(game.Until(() => Engine.FrameCount == failed - 1, 60));
+        var highest = Engine.Live.Select(g => g.GetComponent<EZDraggableTrash>()).Where(t => t != null && Program.Visible<UIButton>(t.name) != null)
+            .OrderBy(t => t.transform.localPosition.y).Last();
+        game.Do($"drag {highest.name} paperBin");
+        Assert.True(Failed);
+    }
+
+    [Fact]
+    public void OnLevelOneTheFirstGameWaitsForItsTutorialAndItsWinBringsTheSkiffOne()
     {
         using var game = AtTheSite("s1");
         Assert.Contains("Drag each piece into its bin.", game.Show());
@@ -76,6 +95,9 @@ public class SortingTests
         game.Do("click 5 5");
         Assert.Equal(State.TrashCollection, TrashersGameManager.CurrentGameState);
         Assert.True(game.Until(() => Flying() != null));
+        Sort(game, true);
+        game.Do("press EndGameButton");
+        Assert.Contains("text CutsceneText: \"Tap the skiff to stun a monster.\"", game.Show());
     }
 
     [Fact]

@@ -12,7 +12,7 @@ public class TurnCombatTests
     static string Title => Engine.Live.First(g => g.name == "VictoryTitle").GetComponent<SpriteText>().Text;
 
     /// <summary>Each hero's turn: the first attack, then the first enemy as its target.</summary>
-    static void Fight(Game game, System.Func<bool> until)
+    internal static void Fight(Game game, System.Func<bool> until)
     {
         for (int i = 0; i < 400 && !until(); i++)
         {
@@ -42,7 +42,7 @@ public class TurnCombatTests
         Assert.True(target.GetComponent<EnemyScript>().getHealth() < 20f);
         Fight(game, () => Title != "");
         Assert.Equal("VICTORY!", Title);
-        Assert.Contains("XP POINTS", game.Show());
+        Assert.Contains("YOU RECEIVED 50XP POINTS.", game.Show());
         game.Do("press AcceptButton");
         Assert.Equal(State.Exploring, TrashersGameManager.CurrentGameState);
         Assert.True(main.active);

@@ -45,7 +45,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void AnObstacleStopsTheTruckUntilItsDialogIsClicked()
+    public void AnObstacleStopsTheTruckUntilItsDialogIsClickedAndTheWayPastGoesRoundIt()
     {
         using var game = new Game("s3");
         game.Do("wait 0.5", Click(Scenes.CraneZone), "wait 3");
@@ -55,8 +55,10 @@ public class TutorialTests
         Assert.Equal(held, Truck.position);
         game.Do("click 480 320", "wait 0.1");
         Assert.DoesNotContain("Need the", game.Show());
-        game.Do(Click(new Vector3(0, 0, 0)), "wait 3");
-        Assert.NotEqual(held, Truck.position);
+        // The truck steers loosely past its waypoints and may graze the crane's edge, but not cross its middle.
+        var middle = new Bounds(Scenes.CraneZone, new Vector3(2, 2, 2));
+        game.Do(Click(Scenes.CraneZone + new Vector3(0, -1, -20)));
+        Assert.True(game.Until(() => { Assert.False(middle.Intersects(new Bounds(Truck.position + Vector3.up, Vector3.zero))); return Truck.position.z < -45f; }, 6));
     }
 
     [Fact]

@@ -213,7 +213,13 @@ namespace UnityEngine
         public bool loop, playOnAwake;
         public bool isPlaying { get; private set; }
         public int timeSamples;
-        public void Play() { if (clip != null) isPlaying = true; }
+        // A clip played to its end starts again from its beginning; a paused one resumes.
+        public void Play()
+        {
+            if (clip == null) return;
+            if (timeSamples >= clip.samples) timeSamples = 0;
+            isPlaying = true;
+        }
         public void Pause() => isPlaying = false;
         public void Stop() { isPlaying = false; timeSamples = 0; }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics (Unity 3 API): box, sphere and character-controller colliders as
 // axis-aligned boxes, rays against them, CharacterController.Move with ground contact, Rigidbody
-// velocity, and OnTriggerEnter once when two colliders start to overlap and one is a trigger.
+// velocity, and OnTriggerEnter once when two colliders start to overlap and one is a trigger, unless
+// the project's layer collision settings keep their layers apart.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,7 +91,11 @@ namespace UnityEngine
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         internal static void Clear() => touching.Clear();
+        static (int, int) Layers(int a, int b) => (Math.Min(a, b), Math.Max(a, b));
+        /// <summary>The project's layer collision settings: objects on these two layers never meet.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Add(Layers(layer1, layer2));
 
         static IEnumerable<Collider> All() =>
             Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
@@ -125,6 +130,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     if (!(a.isTrigger || b.isTrigger) || !(Body(a) || Body(b)) || a.gameObject == b.gameObject) continue;
+                    if (ignoredLayers.Contains(Layers(a.gameObject.layer, b.gameObject.layer))) continue;
                     if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
                 }
             foreach (var (a, b) in now.Where(p => !touching.Contains(p)).ToList())
