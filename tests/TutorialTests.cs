@@ -53,12 +53,14 @@ public class TutorialTests
         Vector3 held = Truck.position;
         game.Do(Click(new Vector3(20, 0, 20)), "wait 1");
         Assert.Equal(held, Truck.position);
-        game.Do("click 480 320", "wait 0.1");
+        // The closing click leaves the truck idle, easing toward the grid node in the crane's middle: its body stops it.
+        var body = GameObject.Find("CraneObstacleBody").GetComponent<BoxCollider>().bounds;
+        bool InBody() => body.Intersects(new Bounds(Truck.position + Vector3.up, new Vector3(3.9f, 1.9f, 3.9f)));
+        game.Do("click 480 320");
+        Assert.False(game.Until(InBody, 3));
         Assert.DoesNotContain("Need the", game.Show());
-        // The truck steers loosely past its waypoints and may graze the crane's edge, but not cross its middle.
-        var middle = new Bounds(Scenes.CraneZone, new Vector3(2, 2, 2));
         game.Do(Click(Scenes.CraneZone + new Vector3(0, -1, -20)));
-        Assert.True(game.Until(() => { Assert.False(middle.Intersects(new Bounds(Truck.position + Vector3.up, Vector3.zero))); return Truck.position.z < -45f; }, 6));
+        Assert.True(game.Until(() => { Assert.False(InBody()); return Truck.position.z < -45f; }, 6));
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics (Unity 3 API): box, sphere and character-controller colliders as
-// axis-aligned boxes, rays against them, CharacterController.Move with ground contact, Rigidbody
-// velocity, and OnTriggerEnter once when two colliders start to overlap and one is a trigger, unless
-// the project's layer collision settings keep their layers apart.
+// axis-aligned boxes, rays against them, CharacterController.Move with ground contact and solid walls,
+// Rigidbody velocity, and OnTriggerEnter once when two colliders start to overlap and one is a trigger,
+// unless the project's layer collision settings keep their layers apart.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,7 +52,10 @@ namespace UnityEngine
         internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalSize => new Vector3(radius * 2, height, radius * 2);
 
-        // Moves freely sideways and stands on the first solid collider below.
+        const float StepOffset = 0.3f;
+
+        // Stands on the first solid collider below, and is pushed back out of any other solid collider it
+        // ends in, the shorter way on x or z, so it slides along walls and does not stay in one it was put in.
         public CollisionFlags Move(Vector3 motion)
         {
             Vector3 start = transform.position;
@@ -67,8 +70,17 @@ namespace UnityEngine
                 transform.position += new Vector3(0, ground.point.y - bottom, 0);
                 isGrounded = true;
             }
+            var flags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+            foreach (var c in Physics.All().Where(c => !c.isTrigger && c.gameObject != gameObject).ToList())
+            {
+                Bounds a = bounds, b = c.bounds;
+                float x = Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x), z = Math.Min(a.max.z, b.max.z) - Math.Max(a.min.z, b.min.z);
+                if (x <= 0f || z <= 0f || b.max.y <= a.min.y + StepOffset || b.min.y >= a.max.y) continue;
+                transform.position += x < z ? new Vector3(a.center.x < b.center.x ? -x : x, 0, 0) : new Vector3(0, 0, a.center.z < b.center.z ? -z : z);
+                flags |= CollisionFlags.Sides;
+            }
             velocity = (transform.position - start) / Time.deltaTime;
-            return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
+            return flags;
         }
     }
 
@@ -97,7 +109,7 @@ namespace UnityEngine
         /// <summary>The project's layer collision settings: objects on these two layers never meet.</summary>
         public static void IgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Add(Layers(layer1, layer2));
 
-        static IEnumerable<Collider> All() =>
+        internal static IEnumerable<Collider> All() =>
             Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled);
 
         internal static IEnumerable<RaycastHit> Hits(Ray ray, Func<Collider, bool> filter)
