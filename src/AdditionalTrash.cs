@@ -84,7 +84,7 @@ public class AdditionalTrash : MonoBehaviour
 				{
 					int index = -1;
 					//generate the index of the trash spot we are gonna spawn new trash in
-                    int selectIndex = UnityEngine.Random.Range(0, availableSpawnPoints.Count - 1);
+                    int selectIndex = UnityEngine.Random.Range(0, availableSpawnPoints.Count);
                     index = availableSpawnPoints[selectIndex];
                     // Remove index after generating so it is not picked again
                     availableSpawnPoints.RemoveAt(selectIndex);
@@ -109,7 +109,7 @@ public class AdditionalTrash : MonoBehaviour
 	
 	private void DisableExtraSpawning()
 	{
-		disableExtraTrashSpawn = false;
+		disableExtraTrashSpawn = true;
 		EnableAdditionalTrash = false;
 	}
 }

@@ -49,10 +49,10 @@ public class CameraMove : MonoBehaviour
 				float distanceTo;
 				
 				// Leg length is measured from the previous destination. For index 0 it uses the
-				// distance between destinations 0 and 1.
+				// distance between destinations 0 and 1, or none with a single destination.
 				if(destinationIndex == 0)
 				{
-					distanceTo = Vector3.Distance(Destinations[0].position, Destinations[1].position);
+					distanceTo = Vector3.Distance(Destinations[0].position, Destinations[1 % Destinations.Length].position);
 					
 				}
 				else

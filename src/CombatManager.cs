@@ -642,10 +642,10 @@ public class CombatManager : MonoBehaviour {
 				return;
 			}
 		}
-		// Defeated switches the state to Leave, but the rest of this frame still runs, so one more
-		// tap check and wave tick happen after the loss.
+		// Defeated switches the state to Leave, and nothing of the defend phase runs after it.
 		if (currPlayerHealth <= 0){
 			Defeated();
+			return;
 		}
 		trashWaveTimer -= Time.deltaTime;
 		
@@ -876,6 +876,11 @@ public class CombatManager : MonoBehaviour {
 	private void UpdateCombatEnd(){
 		combatCamera.gameObject.active = false;
 		Destroy(spawnedEnemy);
+		if (isFilth){
+			Destroy(spawnedMama);
+			Destroy(spawnedBaby1);
+			Destroy(spawnedBaby2);
+		}
 		numberOfWavesDefended = 0;
 		combatState = CombatState.Idle;
 		CombatPanelManager.Dismiss();

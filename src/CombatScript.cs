@@ -211,9 +211,9 @@ public class CombatScript : MonoBehaviour {
 					
 				if(ath_hp_percent < 0.0f) ath_hp_percent = 0.0f;
 					
-				// Bars and names are tied to list positions 0 to 2. Once a KO'd enemy is removed
-				// from the list, the ones after it move up and report into the earlier bar.
-				switch(e){
+				// Bars and names are tied to spawn slots 1 to 3, so removing a KO'd enemy from the
+				// list leaves the others on their own bars.
+				switch(ath.spawnLocation - 1){
 					case 0:
 						enemy1HealthBar.Value = ath_hp_percent;
 						enemy1Name.Text       = ath.enemy_name;
@@ -773,16 +773,15 @@ public class CombatScript : MonoBehaviour {
 								doDamageThisFrame = false;
 								combatState = CombatState.EnemyDoDamage;
 								enemyList[currentEnemy].SendMessage("PlayAtk1Animation",this);
-								
+								// Damage is rolled now, so the KO or hit reaction matches the
+								// damage EnemyDoDamage applies.
+								damage_this_turn = activeEnemy.rollAttack1();
 								
 								if(attackedGus){
 									
 									sm.PlaySound(SoundManager.GusSounds.HitGoo, false, 1.0f, false, true, 0.5f);
 									
-									// The damage used for willKO here is a separate roll from the
-									// one applied in EnemyDoDamage, so the KO reaction and the
-									// actual damage can come from different rolls.
-									if(gusScript.willKO(activeEnemy.rollAttack1()))
+									if(gusScript.willKO(damage_this_turn))
 									{
 										sm.PlaySound(SoundManager.GusSounds.Death, false, 1.0f, false, true, 0.6f);
 										gusObject.SendMessage("PlayKOAnimation",this);
@@ -794,7 +793,7 @@ public class CombatScript : MonoBehaviour {
 									
 									sm.PlaySound(SoundManager.NicoSounds.HitGoo, false, 1.0f, false, true, 0.5f);
 									
-									if(nicoScript.willKO(activeEnemy.rollAttack1()))
+									if(nicoScript.willKO(damage_this_turn))
 									{
 										sm.PlaySound(SoundManager.NicoSounds.Death, false, 1.0f, false, true, 0.6f);
 										nicoObject.SendMessage("PlayKOAnimation",this);
@@ -819,7 +818,7 @@ public class CombatScript : MonoBehaviour {
 					{
 						doDamageThisFrame = false;
 						if(attackedGus){
-							float hit_amount = activeEnemy.rollAttack1();
+							float hit_amount = damage_this_turn;
 							gusScript.damage(hit_amount);
 							Vector3 SiteLocation = GusTrans.position;
 							SiteLocation.y += DamageYoffset;
@@ -829,7 +828,7 @@ public class CombatScript : MonoBehaviour {
 							
 							PlaySoundOnce();
 						}else{
-							float hit_amount = activeEnemy.rollAttack1();
+							float hit_amount = damage_this_turn;
 							nicoScript.damage(hit_amount);
 							Vector3 SiteLocation = NicoTrans.position;
 							SiteLocation.y += DamageYoffset;
@@ -1268,6 +1267,8 @@ public class CombatScript : MonoBehaviour {
 		// Stop it looping
 		nicoObject.SendMessage("PlayIdleAnimation",this);
 		skiffObject.SetActiveRecursively(false);
+		currentEnemy = 0;
+		enemyAttacking = false;
 		combatState = CombatState.EnemyGetSet;
 	}
 	
@@ -1330,7 +1331,8 @@ public class CombatScript : MonoBehaviour {
 	/// </summary>
 	public void EnemyKOFinished(){
 		// Check for enemys to be destroyed when KO Animation is complete.
-		for(int e = 0; e < enemyList.Count; e++){
+		// Back to front, so a removal does not skip the next enemy.
+		for(int e = enemyList.Count - 1; e >= 0; e--){
 			EnemyScript enemy_script = (EnemyScript)enemyList[e].GetComponent(typeof(EnemyScript));
 			if(enemy_script.isDead()){
 				enemyList.Remove(enemy_script.gameObject);
@@ -1464,13 +1466,13 @@ public class CombatScript : MonoBehaviour {
 	
 	private void GusSelectedAttackOne(){
 		gus_attack_selected = 1;
-		// With only one enemy the target is chosen automatically, which skips SelectTargetGus and
-		// the charge updates there.
+		// With only one enemy the target is chosen automatically; SelectTargetGus then moves on
+		// at once and still updates the charges.
 		if(enemyList.Count == 1){
 			// Auto Select
 			activeEnemy = (EnemyScript)enemyList[0].GetComponent(typeof(EnemyScript));
 			enemySelected = true;
-			combatState = CombatState.GetSetGus;
+			combatState = CombatState.SelectTargetGus;
 			messageBar.Dismiss();
 		}else{
 			enemySelected = false;
@@ -1514,8 +1516,9 @@ public class CombatScript : MonoBehaviour {
 		{
 			gus_attack_selected = 3;
 			// The skiff attack hits every enemy, so no target is picked and enemySelected stays
-			// false.
+			// false; its charge is spent here.
 			enemySelected = false;
+			gus_attack3_charge = 0;
 			combatState = CombatState.GusSkiffAttack;
 			GusSkiffAttackStart();
 			messageBar.Dismiss();
@@ -1582,7 +1585,7 @@ public class CombatScript : MonoBehaviour {
 			// Auto Select
 			activeEnemy = (EnemyScript)enemyList[0].GetComponent(typeof(EnemyScript));
 			enemySelected = true;
-			combatState = CombatState.GetSetNico; 
+			combatState = CombatState.SelectTargetNico;
 			messageBar.Dismiss();
 		}else{
 			enemySelected = false;
@@ -1625,6 +1628,7 @@ public class CombatScript : MonoBehaviour {
 		{
 			nico_attack_selected = 3;
 			enemySelected = false;
+			nico_attack3_charge = 0;
 			combatState = CombatState.NicoSkiffAttack;
 			NicoSkiffAttackStart();
 			messageBar.Dismiss();

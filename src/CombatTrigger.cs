@@ -17,6 +17,9 @@ public class CombatTrigger : MonoBehaviour {
 		// stays armed.
 		if (!TrashersGameManager.Instance.isGameState ((TrashersGameManager.GameState)TrashersGameManager.GameState.exploring))
             return;        
+		// Only the truck, which carries a TapControl, sets the zone off.
+		if (collision.gameObject.GetComponent(typeof(TapControl)) == null)
+			return;
 		if(triggeredOnce == false) {
 			// Kept so Update can reach the entering object's TapControl on a later frame.
 			savedCollider = collision;
@@ -43,8 +46,7 @@ public class CombatTrigger : MonoBehaviour {
 			// destroyed last, so this block runs at most once.
 			activateTrigger ();
 
-			// Assumes the entering collider carries a TapControl; any other object would fail
-			// here.
+			// The entering collider is the truck, so it carries a TapControl.
 			TapControl tapC = (TapControl)savedCollider.gameObject.GetComponent(typeof(TapControl));
 			tapC.ObstacleEncounter();
 			GameObject.FindWithTag ("MusicMgr").gameObject.SendMessage ("SetMusic", "battle");

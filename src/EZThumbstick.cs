@@ -69,6 +69,12 @@ public class EZThumbstick : MonoBehaviour {
 				}
 				UpdateActiveDir();	
 			}
+			else
+			{
+				// Back inside the dead zone the stick rests and gives no input.
+				activeThumbDir = ActiveThumbDir.NOTACTIVE;
+				ThumbDesiredPosition = origPos;
+			}
 		}
 		else
 		{

@@ -247,9 +247,9 @@ public class EndMotionComic : MonoBehaviour
                 Touch aTouch = Input.GetTouch(0);
                 if(aTouch.phase == TouchPhase.Began)
                 {
-                    // While the last page is fading out, a tap is ignored so that the 1.25 wait is
-                    // not cut short before the credits.
-                    if (comicState != ComicState.FadeOut2B)
+                    // While the last page is fading out (the state already reads Credits), a tap
+                    // is ignored so that the 1.25 wait is not cut short before the credits.
+                    if (comicState != ComicState.Credits)
                         nextPhaseTimer = 0f;
                     break;
                 }
@@ -259,7 +259,7 @@ public class EndMotionComic : MonoBehaviour
         default:
             if (Input.GetMouseButtonDown(0))
             {
-                if (comicState != ComicState.FadeOut2B)
+                if (comicState != ComicState.Credits)
                     nextPhaseTimer = 0f;
             }
             break;

@@ -85,7 +85,7 @@ public class EntitySpawnAreas : MonoBehaviour {
 				// Picks a random open spawn point
 				// and then removes that spot from the open spawn list, so
 				// it will only spawn *unique* points.
-				int rand = Random.Range(0, freeIndices.Count - 1);
+				int rand = Random.Range(0, freeIndices.Count);
 				index = freeIndices[rand];
 				freeIndices.RemoveAt(rand);
 				

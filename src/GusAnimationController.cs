@@ -203,6 +203,7 @@ public class GusAnimationController : MonoBehaviour
 			
 			// Dodge and hit return to idle by themselves, without telling the battle.
 			if(!animationTarget.isPlaying) {
+				animationTarget.wrapMode = WrapMode.Loop;
 				animationTarget.Play("gus_idle");
 				currentAnimState = GusAnimState.Idle;
 			}
@@ -235,6 +236,7 @@ public class GusAnimationController : MonoBehaviour
 			}
 			
 			if(!animationTarget.isPlaying) {
+				animationTarget.wrapMode = WrapMode.Loop;
 				animationTarget.Play("gus_idle");
 				currentAnimState = GusAnimState.Idle;
 			}

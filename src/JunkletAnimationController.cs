@@ -62,12 +62,12 @@ public class JunkletAnimationController : MonoBehaviour {
 			case JunkletAnimState.Unset:
 			{
 			}break;
-			// Hit returns to idle on its own; the wrap mode is still Once here, unlike the return
-			// from Enter.
+			// Hit returns to idle on its own, and idle loops again, as on the return from Enter.
 			case JunkletAnimState.Hit:
 			{
 				if(!animationTarget.isPlaying)
 				{
+					animationTarget.wrapMode = WrapMode.Loop;
 					animationTarget.CrossFade("junklet_idle");
 					currentAnimState = JunkletAnimState.Idle;
 				}

@@ -139,10 +139,10 @@ public class JunksterPatrol : MonoBehaviour
 	{
 		waitingForPath = false;
 		
-		// After an error needPath stays false and waitingForPath is cleared, so no new random path
-		// is asked for from here.
+		// After an error a new random path is asked for on the next Update.
 		if(p.error)
 		{
+			needPath = true;
 			return;
 		}
 		

@@ -62,10 +62,10 @@ public class JunkyardDogAnimationController : MonoBehaviour {
 			}break;
 			case JunkyardDogAnimState.Hit:
 			{
-				// Returns to idle without setting Loop, so idle keeps the Once wrap mode set by
-				// the hit.
+				// Returns to idle, which loops again after the Once wrap mode set by the hit.
 				if(!animationTarget.isPlaying)
 				{
+					animationTarget.wrapMode = WrapMode.Loop;
 					animationTarget.CrossFade("jdog_idle");
 					currentAnimState = JunkyardDogAnimState.Idle;
 				}

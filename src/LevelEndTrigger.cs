@@ -7,12 +7,14 @@ public class LevelEndTrigger : MonoBehaviour {
 	public string nextLevel;
 	
 	/// <summary>
-	/// Any collider entering ends the game; requiredTrashCollected is not checked here, and p is
-	/// null when the collider has no TapControl.
+	/// The truck (the collider with a TapControl) entering ends the game; requiredTrashCollected
+	/// is not checked here.
 	/// </summary>
 	void OnTriggerEnter (Collider collision)
 	{
 		TapControl p = collision.gameObject.GetComponent(typeof(TapControl)) as TapControl;
+		if (p == null)
+			return;
 		TrashersGameManager.Instance.ChangeGameState(TrashersGameManager.GameState.GameFinished);
 		p.MoveToClosestNode();
 	}

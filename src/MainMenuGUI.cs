@@ -438,7 +438,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num = TrashersGameManager.Instance.getSavedLevel_1_1_Time();
 			float num2 = Mathf.FloorToInt(num / 60f);
 			num -= num2 * 60f;
-			Time_1_1.Text = $"{num2:00}:{num:00}";
+			Time_1_1.Text = $"{num2:00}:{Mathf.FloorToInt(num):00}";
 			localPosition2 = Time_1_1.transform.localPosition;
 			// The time label is shown only when the seconds part is not zero. A saved time of 0
 			// stays hidden, and so does any whole number of minutes, such as 120.
@@ -488,7 +488,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num3 = TrashersGameManager.Instance.getSavedLevel_1_3_Time();
 			float num4 = Mathf.FloorToInt(num3 / 60f);
 			num3 -= num4 * 60f;
-			Time_1_3.Text = $"{num4:00}:{num3:00}";
+			Time_1_3.Text = $"{num4:00}:{Mathf.FloorToInt(num3):00}";
 			localPosition2 = Time_1_3.transform.localPosition;
 			if (num3 != 0f)
 			{
@@ -533,7 +533,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num5 = TrashersGameManager.Instance.getSavedLevel_1_2_Time();
 			float num6 = Mathf.FloorToInt(num5 / 60f);
 			num5 -= num6 * 60f;
-			Time_1_2.Text = $"{num6:00}:{num5:00}";
+			Time_1_2.Text = $"{num6:00}:{Mathf.FloorToInt(num5):00}";
 			localPosition2 = Time_1_2.transform.localPosition;
 			if (num5 != 0f)
 			{
@@ -580,7 +580,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num7 = TrashersGameManager.Instance.getSavedLevel_2_1_Time();
 			float num8 = Mathf.FloorToInt(num7 / 60f);
 			num7 -= num8 * 60f;
-			Time_2_1.Text = $"{num8:00}:{num7:00}";
+			Time_2_1.Text = $"{num8:00}:{Mathf.FloorToInt(num7):00}";
 			localPosition2 = Time_2_1.transform.localPosition;
 			if (num7 != 0f)
 			{
@@ -627,7 +627,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num9 = TrashersGameManager.Instance.getSavedLevel_2_3_Time();
 			float num10 = Mathf.FloorToInt(num9 / 60f);
 			num9 -= num10 * 60f;
-			Time_2_3.Text = $"{num10:00}:{num9:00}";
+			Time_2_3.Text = $"{num10:00}:{Mathf.FloorToInt(num9):00}";
 			localPosition2 = Time_2_3.transform.localPosition;
 			if (num9 != 0f)
 			{
@@ -674,7 +674,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num11 = TrashersGameManager.Instance.getSavedLevel_2_2_Time();
 			float num12 = Mathf.FloorToInt(num11 / 60f);
 			num11 -= num12 * 60f;
-			Time_2_2.Text = $"{num12:00}:{num11:00}";
+			Time_2_2.Text = $"{num12:00}:{Mathf.FloorToInt(num11):00}";
 			localPosition2 = Time_2_2.transform.localPosition;
 			if (num11 != 0f)
 			{
@@ -719,7 +719,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num13 = TrashersGameManager.Instance.getSavedLevel_3_1_Time();
 			float num14 = Mathf.FloorToInt(num13 / 60f);
 			num13 -= num14 * 60f;
-			Time_3_1.Text = $"{num14:00}:{num13:00}";
+			Time_3_1.Text = $"{num14:00}:{Mathf.FloorToInt(num13):00}";
 			localPosition2 = Time_3_1.transform.localPosition;
 			if (num13 != 0f)
 			{
@@ -764,7 +764,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num15 = TrashersGameManager.Instance.getSavedLevel_3_3_Time();
 			float num16 = Mathf.FloorToInt(num15 / 60f);
 			num15 -= num16 * 60f;
-			Time_3_3.Text = $"{num16:00}:{num15:00}";
+			Time_3_3.Text = $"{num16:00}:{Mathf.FloorToInt(num15):00}";
 			localPosition2 = Time_3_3.transform.localPosition;
 			if (num15 != 0f)
 			{
@@ -809,7 +809,7 @@ public class MainMenuGUI : MonoBehaviour
 			float num17 = TrashersGameManager.Instance.getSavedLevel_3_2_Time();
 			float num18 = Mathf.FloorToInt(num17 / 60f);
 			num17 -= num18 * 60f;
-			Time_3_2.Text = $"{num18:00}:{num17:00}";
+			Time_3_2.Text = $"{num18:00}:{Mathf.FloorToInt(num17):00}";
 			localPosition2 = Time_3_2.transform.localPosition;
 			if (num17 != 0f)
 			{

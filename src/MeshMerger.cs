@@ -108,6 +108,8 @@ public class MeshMerger: MonoBehaviour {
 		m2.bindposes=bindPoses;
         
         // APPLY TO SKINNED MESH RENDERERS
+        // An object holds one renderer, so this object's own mesh renderer makes way first.
+        if (GetComponent(typeof(MeshRenderer))) DestroyImmediate(GetComponent(typeof(MeshRenderer)));
         SkinnedMeshRenderer r=gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
         r.sharedMesh=m2;
         r.bones=bones;

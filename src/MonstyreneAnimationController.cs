@@ -63,6 +63,7 @@ public class MonstyreneAnimationController : MonoBehaviour {
 			case MonstyreneAnimState.Hit:
 			// A hit goes back to idle here without telling the combat script.
 			if (!animationTarget.isPlaying) {
+				animationTarget.wrapMode = WrapMode.Loop;
 				animationTarget.CrossFade("monst_idle");
 				currentAnimState = MonstyreneAnimState.Idle;
 			}

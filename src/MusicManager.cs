@@ -46,16 +46,16 @@ public class MusicManager : MonoBehaviour
             PlayMusic();
         }
 		
-		// Once an intro has played to its last sample, calling SetMusic with the same key again
-		// switches to the matching loop.
-		if (currentSongLeadsIntoLoop) {
+		// Once an intro has played to its end, and so stopped, calling SetMusic with the same key
+		// again switches to the matching loop.
+		if (currentSongLeadsIntoLoop && !deferredPlayUntilStreaming) {
 			if (audio.clip == musicBattleIntro) {
-				if (audio.timeSamples >= audio.clip.samples) {
+				if (!audio.isPlaying) {
 					SetMusic("battle");
 				}
 			}
 			else if (audio.clip == musicBattleBossIntro) {
-				if (audio.timeSamples >= audio.clip.samples) {
+				if (!audio.isPlaying) {
 					SetMusic("boss");
 				}
 			}
@@ -116,6 +116,7 @@ public class MusicManager : MonoBehaviour
 				audio.clip = musicBG;
 				songChanged=true;
 				currentSongLeadsIntoLoop = false;
+				SetLoop(true);
 			}
 			else {
 				Debug.Log("musicBG does not exist, assign it in the gameObject");

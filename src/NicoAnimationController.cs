@@ -225,6 +225,7 @@ public class NicoAnimationController : MonoBehaviour {
 			}
 			// Dodge returns to idle by itself without telling CombatScript.
 			if (!animationTarget.isPlaying) {
+				animationTarget.wrapMode = WrapMode.Loop;
 				animationTarget.Play("nico_idle");
 				currentAnimState = NicoAnimState.Idle;
 			}

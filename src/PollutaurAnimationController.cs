@@ -61,9 +61,10 @@ public class PollutaurAnimationController : MonoBehaviour {
 			break;
 		}
 		case PollutaurAnimState.Hit: {
-			// Hit goes back to idle without a callback and without setting WrapMode.Loop, so idle
-			// then plays with the Once mode PlayHitAnimation set.
+			// Hit goes back to idle without a callback; idle loops again after the Once mode
+			// PlayHitAnimation set.
 			if (!animationTarget.isPlaying) {
+				animationTarget.wrapMode = WrapMode.Loop;
 				animationTarget.CrossFade("pollutaur_idle");
 				currentAnimState = PollutaurAnimState.Idle;
 			}

@@ -80,6 +80,7 @@ public class RubbisphereAnimationController : MonoBehaviour
       {
         if( !animationTarget.isPlaying)
         {
+          animationTarget.wrapMode = WrapMode.Loop;
           animationTarget.CrossFade("rubbi_idle");
           currentAnimState=RubbisphereAnimState.Idle;
         }

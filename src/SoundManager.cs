@@ -138,6 +138,9 @@ public class SoundManager : MonoBehaviour {
 		if(!delay) {
 			AudioSource openSource = new AudioSource();
 			openSource = GetOpenSource(sourcesOnPlayer);
+			// With every source looping there is none to play on, and the sound is dropped.
+			if (openSource == null)
+				return;
 			
 			openSource.clip = GetClipFromClipEnum(clipToPlay);
 			
@@ -197,6 +200,8 @@ public class SoundManager : MonoBehaviour {
 		if(!delay) {
 			AudioSource openSource = new AudioSource();
 			openSource = GetOpenSource(sourcesOnPlayer);
+			if (openSource == null)
+				return;
 			
 			openSource.clip = GetClipFromClipEnum(clipToPlay);
 			
@@ -254,6 +259,8 @@ public class SoundManager : MonoBehaviour {
 		if(!delay) {
 			AudioSource openSource = new AudioSource();
 			openSource = GetOpenSource(sourcesOnPlayer);
+			if (openSource == null)
+				return;
 			
 			openSource.clip = GetClipFromClipEnum(clipToPlay);
 			
@@ -311,6 +318,8 @@ public class SoundManager : MonoBehaviour {
 		if(!delay) {
 			AudioSource openSource = new AudioSource();
 			openSource = GetOpenSource(sourcesOnPlayer);
+			if (openSource == null)
+				return;
 			
 			openSource.clip = GetClipFromClipEnum(clipToPlay);
 			
@@ -368,6 +377,8 @@ public class SoundManager : MonoBehaviour {
 		if(!delay) {
 			AudioSource openSource = new AudioSource();
 			openSource = GetOpenSource(sourcesOnPlayer);
+			if (openSource == null)
+				return;
 			
 			openSource.clip = GetClipFromClipEnum(clipToPlay);
 			
@@ -482,6 +493,8 @@ public class SoundManager : MonoBehaviour {
 		
 		AudioSource openSource = new AudioSource();
 		openSource = GetOpenSource(transform.GetComponents<AudioSource>());
+		if (openSource == null)
+			yield break;
 		
 		openSource.clip = clip;
 

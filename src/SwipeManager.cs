@@ -173,7 +173,7 @@ public class SwipeManager : MonoBehaviour
 
 					}
 				}
-				else if (touch.phase == TouchPhase.Ended)
+				else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
 					// Remove the touch from the dictionary
 					TouchData result;

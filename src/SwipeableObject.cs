@@ -42,11 +42,11 @@ public class SwipeableObject : MonoBehaviour
 			{
 				// An object right of center is thrown left, and one left of center is thrown
 				// right, at between 0.01 and 0.035 units before the ×22 scale.
-				offset = -Random.Range(-0.035f, -0.01f);
+				offset = Random.Range(-0.035f, -0.01f);
 			}
 			else
 			{
-				offset = -Random.Range(0.01f, 0.035f);
+				offset = Random.Range(0.01f, 0.035f);
 			}
 			
 			Vector3 randomForce = new Vector3(offset, Random.Range(0.21f, 0.25f), -Random.Range(0.085f, 0.095f));

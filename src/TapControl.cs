@@ -580,7 +580,8 @@ public class TapControl : MonoBehaviour {
 		currentPoopWaypoint = 0;
 		poopWaypoints = path;
 		// The enemy is stunned as soon as the path arrives, before the skiff gets there.
-		enemyToBePoopedOn.SendMessage("StunMonster");
+		if (enemyToBePoopedOn)
+			enemyToBePoopedOn.SendMessage("StunMonster");
 		
 		PlaySkiffFlyForward();
 	}

@@ -157,6 +157,9 @@ public class TempCutsceneMgr : MonoBehaviour {
 			
 			if ( csm != null )
 			{
+				// The next cutscene ends the chain, so it takes on what the chain leads into.
+				csm.isCombat = isCombat;
+				csm.isTrash = isTrash;
 				csm.EnableCutscene( savedCallbackTransform );
 			}
 			else // If there was no component, try to send a message instead.

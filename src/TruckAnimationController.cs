@@ -35,7 +35,8 @@ public class TruckAnimationController : MonoBehaviour
         spawnedPickupParticle = ((GameObject)Instantiate(pickupParticle)).transform;
         spawnedHitParticle = ((GameObject)Instantiate(hitParticle)).transform;
         thisTransform = transform;
-        // Movement and idle clips rely on looping; the one-shot players switch this to Once.
+        // Movement and idle clips rely on looping; the one-shot players switch this to Once, and
+        // their return to idle sets Loop again.
         animationTarget.wrapMode = WrapMode.Loop;
     }
 
@@ -105,6 +106,7 @@ public class TruckAnimationController : MonoBehaviour
         {
             if (!animationTarget.isPlaying)
             {
+                animationTarget.wrapMode = WrapMode.Loop;
                 animationTarget.Play("gtruck_idle");
                 handling_obstacle = 0;
                 playerControl.ObstacleResume();
@@ -116,6 +118,7 @@ public class TruckAnimationController : MonoBehaviour
             if (!animationTarget.isPlaying)
             {
                 Debug.Log("Truck Animation - Finished playing gtruck_extend");
+                animationTarget.wrapMode = WrapMode.Loop;
                 animationTarget.Play("gtruck_idle");
                 handling_obstacle = 0;
                 playerControl.ObstacleResume();
@@ -126,6 +129,7 @@ public class TruckAnimationController : MonoBehaviour
             if (!animationTarget.isPlaying)
             {
                 Debug.Log("Truck Animation - Finished playing gtruck_hit");
+                animationTarget.wrapMode = WrapMode.Loop;
                 animationTarget.Play("gtruck_idle");
                 handling_obstacle = 0;
                 playerControl.ObstacleResume();

@@ -46,16 +46,14 @@ public class WeaponGloveAnimationController : MonoBehaviour {
 	public void PlayReadyAnimation()
 	{
 		animationTarget.wrapMode = WrapMode.Loop;
-		// Ready plays the clip named wpn_glove_atk on a loop.
-		animationTarget.Play("wpn_glove_atk");
+		animationTarget.Play("wpn_glove_ready");
 		currentAnimState = GloveAnimState.Ready;
 	}
 	
 	public void PlayAtk1Animation()
 	{
 		animationTarget.wrapMode = WrapMode.Once;
-		// Attack plays the clip named wpn_glove_ready once.
-		animationTarget.Play("wpn_glove_ready");
+		animationTarget.Play("wpn_glove_atk");
 		currentAnimState = GloveAnimState.Attack;
 	}
 }

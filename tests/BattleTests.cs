@@ -65,6 +65,12 @@ public class BattleTests
         b.position = new Vector3(-57, 0, 0);
         game.Do("wait 3");
         Assert.True(Vector3.Distance(a.position, b.position) > 5f);
+        // From a corner of the ground no step leads away from the middle: the flight fails and it roams on.
+        Vector3 corner = new Vector3(95, 0, 95);
+        a.position = corner;
+        a.GetComponent<JunksterPatrol>().FleeFromPosition(Vector3.zero);
+        game.Do("wait 3");
+        Assert.NotEqual(corner, a.position);
     }
 
     [Fact]
@@ -93,10 +99,14 @@ public class BattleTests
         Meet(game, "Junkster1");
         var combatCamera = CombatCamera.gameObject;
         Assert.True(combatCamera.active);
-        Assert.Equal("musicBattleIntro", GameObject.Find("MusicMgr").GetComponent<AudioSource>().clip.name);
+        var music = GameObject.Find("MusicMgr").GetComponent<AudioSource>();
+        Assert.Equal("musicBattleIntro", music.clip.name);
         Assert.True(game.Until(() => Live("JunkyardDog(Clone)") != null, 1));
         Assert.True(game.Until(() => Live("TrashBag(Clone)") != null, 10));
+        Assert.True(music.isPlaying && music.clip.name == "musicBattleLoop" && music.loop);
         var bag = Live("TrashBag(Clone)");
+        game.Do("wait 0.1");
+        Assert.True(bag.GetComponent<Rigidbody>().velocity.x * bag.transform.localPosition.x < 0);
         game.Do(ClickInArena(bag.transform.position));
         Assert.False(bag);
         Assert.Contains("text Streak: \"", game.Show());
@@ -155,10 +165,16 @@ public class BattleTests
     public void OnLevelOneTheFirstDefendAndAttackWaitForTheirTutorials()
     {
         using var game = Game.Level1();
+        var more = new GameObject("TempCutsceneCombatMore");
+        more.transform.position = new Vector3(0, -500, 0);
+        more.AddComponent<BoxCollider>().isTrigger = true;
+        more.AddComponent<TempCutsceneMgr>().textToUse = "Keep tapping!";
+        GameObject.Find("TempCutsceneCombat1").GetComponent<TempCutsceneMgr>().NextCutscene = more.transform;
         Meet(game, "Junkster1");
         Assert.True(game.Until(() => game.Show().Contains("Tap the flying trash"), 10));
         game.Do("wait 3");
         Assert.Null(Live("TrashBag(Clone)"));
+        // The click ends the tutorial and the one chained to it, which leads on into the fight.
         game.Do("click 5 5");
         Assert.Equal(State.Combat, TrashersGameManager.CurrentGameState);
         Assert.True(game.Until(() => Live("TrashBag(Clone)") != null, 10));

@@ -35,9 +35,10 @@ public class ComicTests
         game.Do(Click(Scenes.GoalPosition), "wait 6", "press NextLevelButton");
         Assert.Equal(TrashersGameManager.EndComicLevel, Application.loadedLevelName);
         Assert.True(game.Until(() => game.Show().Contains("panel TP11Panel"), 60));
-        game.Do("click 5 5", "click 5 5");
+        game.Do("click 5 5");
+        Assert.DoesNotContain("panel TP11Panel", game.Show());
+        game.Do("click 5 5");
         Assert.DoesNotContain("panel CreditsScreenPanel", game.Show());
-        Assert.Contains("panel TP11Panel", game.Show());
         Assert.True(game.Until(() => game.Show().Contains("panel CreditsScreenPanel"), 4));
         game.Do("wait 80");
         Assert.Contains("panel CreditsScreenPanel", game.Show());

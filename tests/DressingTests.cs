@@ -68,6 +68,15 @@ public class DressingTests
         game.Do("wait 10");
         Assert.True(Vector3.Distance(cam.transform.position, b.transform.position) < Vector3.Distance(new Vector3(10, 30, -30), b.transform.position));
         Assert.True(Vector3.Dot(cam.transform.forward, (target.position - cam.transform.position).normalized) > 0.99f);
+
+        var solo = new GameObject("SoloCam");
+        solo.transform.position = new Vector3(10, 30, -30);
+        var one = solo.AddComponent<CameraMove>();
+        one.Destinations = new[] { a.transform };
+        one.LookAtTarget = target;
+        one.speedModifier = 1f; one.speedModifierInc = 0.1f;
+        game.Do("wait 5");
+        Assert.True(Vector3.Distance(solo.transform.position, a.transform.position) < 1f);
     }
 
     [Fact]
@@ -105,6 +114,31 @@ public class DressingTests
         Assert.True(stick.position.x > 0f);
         Engine.Frame();
         Assert.Equal(EZThumbstick.ActiveThumbDir.NOTACTIVE, pad.getDpadInput());
+
+        // Held: dragged out, then back into the dead zone.
+        var press = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.PRESS, hitInfo = new RaycastHit { point = frame.transform.position } };
+        pad.CaptureDragFrame(ref press);
+        frame.transform.position += new Vector3(10, 10, 0);
+        Engine.Frame();
+        Assert.Equal(EZThumbstick.ActiveThumbDir.NORTHEAST, pad.getDpadInput());
+        frame.transform.position -= new Vector3(9, 9, 0);
+        Engine.Frame();
+        Assert.Equal(EZThumbstick.ActiveThumbDir.NOTACTIVE, pad.getDpadInput());
+    }
+
+    [Fact]
+    public void ASoundWithEverySourceLoopingIsDropped()
+    {
+        using var game = new Game("mainmenu");
+        var sounds = new GameObject("Sounds").AddComponent<SoundManager>();
+        var source = sounds.gameObject.AddComponent<AudioSource>();
+        sounds.clipTruckIdle = new AudioClip { name = "idle" };
+        sounds.clipTruckHorn = new AudioClip { name = "horn" };
+        game.Do("wait 0.1");
+        sounds.PlaySound(SoundManager.TruckSounds.Idle, true);
+        sounds.PlaySound(SoundManager.TruckSounds.Horn);
+        Assert.Equal("idle", source.clip.name);
+        Assert.True(source.isPlaying);
     }
 
     [Fact]
@@ -163,5 +197,13 @@ public class DressingTests
         Assert.Equal(1, skin.sharedMesh.boneWeights[4].boneIndex0);
         Assert.Equal(new[] { "A", "B" }, skin.bones.Select(b => b.name));
         Assert.False(merged.transform.GetChild(0).GetComponent<MeshRenderer>().enabled);
+
+        // With no filters given, this object's own mesh is merged too.
+        var own = new GameObject("Own");
+        own.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.up }, triangles = new[] { 0, 1, 2 } };
+        own.AddComponent<MeshRenderer>();
+        own.AddComponent<MeshMerger>();
+        own.SendMessage("DoMerge");
+        Assert.Equal(new[] { 0, 1, 2 }, own.GetComponent<SkinnedMeshRenderer>().sharedMesh.triangles);
     }
 }

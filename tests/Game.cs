@@ -45,6 +45,16 @@ public class Game : IDisposable
     /// <summary>A click on the ground point the main camera shows there.</summary>
     public static string Click(Vector3 world) { var s = Camera.main.WorldToScreenPoint(world); return $"click {s.x} {s.y}"; }
 
+    /// <summary>A loose body that is not the truck (a box with a rigidbody) standing at the point.</summary>
+    public static GameObject Crate(Vector3 at)
+    {
+        var crate = new GameObject("Crate");
+        crate.transform.position = at;
+        crate.AddComponent<BoxCollider>();
+        crate.AddComponent<Rigidbody>().isKinematic = true;
+        return crate;
+    }
+
     /// <summary>Starts the program again on the same saved preferences.</summary>
     public void Restart(string scene = "splash") => Program.Start(Prefs, scene);
 

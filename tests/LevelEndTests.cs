@@ -36,6 +36,10 @@ public class LevelEndTests
     public void ReachingTheGoalRatesSavesAndNextLoadsTheNextLevel()
     {
         using var game = Game.Level1();
+        var crate = Crate(Scenes.GoalPosition + new Vector3(0, 1, 0));
+        game.Do("wait 0.2");
+        Assert.Equal(State.Exploring, TrashersGameManager.CurrentGameState);
+        Object.Destroy(crate);
         game.Do("wait 1", Click(Scenes.GoalPosition), "wait 6");
         string screen = game.Show();
         Assert.Contains("state: Goal", screen);

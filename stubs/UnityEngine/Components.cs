@@ -213,11 +213,10 @@ namespace UnityEngine
         public bool loop, playOnAwake;
         public bool isPlaying { get; private set; }
         public int timeSamples;
-        // A clip played to its end starts again from its beginning; a paused one resumes.
+        // A clip that played to its end is back at its beginning, as in Unity; a paused one resumes.
         public void Play()
         {
             if (clip == null) return;
-            if (timeSamples >= clip.samples) timeSamples = 0;
             isPlaying = true;
         }
         public void Pause() => isPlaying = false;
@@ -231,7 +230,7 @@ namespace UnityEngine
                 if (a.timeSamples >= a.clip.samples)
                 {
                     if (a.loop) a.timeSamples %= Math.Max(1, a.clip.samples);
-                    else { a.timeSamples = a.clip.samples; a.isPlaying = false; }
+                    else { a.timeSamples = 0; a.isPlaying = false; }
                 }
             }
         }

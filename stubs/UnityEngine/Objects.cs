@@ -23,6 +23,7 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object o) { if (o) Engine.DestroyLater(o); }
+        public static void DestroyImmediate(Object o) { if (o) Engine.DestroyNow(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -62,6 +63,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type t)
         {
+            // As in Unity, an object holds one renderer.
+            if (typeof(Renderer).IsAssignableFrom(t) && GetComponent<Renderer>() != null) { Debug.LogError($"Can't add {t.Name} to {name}: it has a renderer"); return null; }
             var c = (Component)Activator.CreateInstance(t, true);
             c.gameObject = this;
             Engine.InitSerialized(c);
