@@ -67,7 +67,7 @@ public class TurnCombatTests
     {
         using var game = new Game("s3");
         var zone = GameObject.Find("CombatZone").GetComponent<CombatTrigger>();
-        zone.Enemies = new[] { zone.Enemies[0] };
+        zone.Enemies = new[] { zone.Enemies[1] };
         zone.Enemies[0].GetComponent<EnemyScript>().health1 = new[] { 200f };
         GameObject.Find("TurnArena").GetComponent<CombatScript>().skiffAttackCharge = 1;
         game.Do("wait 0.5", "key C");
