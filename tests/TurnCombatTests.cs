@@ -50,6 +50,10 @@ public class TurnCombatTests
         game.Do(ClickOn(target));
         Assert.True(game.Until(() => Engine.Live.Any(g => g.name == "DamageText(Clone)"), 15));
         Assert.True(target.GetComponent<EnemyScript>().getHealth() < 20f);
+        Assert.Equal("JunkyardDog(Clone)", target.name);
+        Assert.True(game.Until(() => Program.Visible<UIButton>("Attack1Button") != null, 10));
+        game.Do("wait 3");
+        Assert.True(target.animation.isPlaying);
         Fight(game, () => Title != "");
         Assert.Equal("VICTORY!", Title);
         Assert.Contains("YOU RECEIVED 50XP POINTS.", game.Show());
