@@ -51,7 +51,7 @@ public class TurnCombatTests
         Assert.True(game.Until(() => Engine.Live.Any(g => g.name == "DamageText(Clone)"), 15));
         Assert.True(target.GetComponent<EnemyScript>().getHealth() < 20f);
         Assert.Equal("JunkyardDog(Clone)", target.name);
-        Assert.True(game.Until(() => Program.Visible<UIButton>("Attack1Button") != null, 10));
+        TurnOf(game, "RECYCLER");
         game.Do("wait 3");
         Assert.True(target.animation.isPlaying);
         Fight(game, () => Title != "");
