@@ -166,7 +166,7 @@ public class MainMenuGUI : MonoBehaviour
 	{
 		// Begin is called by name half a second after the scene starts, so renaming Begin breaks
 		// this call without a compile error.
-		base.Invoke("Begin", 0.5f);
+		Invoke("Begin", 0.5f);
 		// Lets Update copy the saved volumes into the sliders once, the first time the panel with
 		// index 90 is shown.
 		firstCheck = true;
@@ -183,7 +183,7 @@ public class MainMenuGUI : MonoBehaviour
 
 	private void Update()
 	{
-		if (!(mainMenu.CurrentPanel != null))
+		if (mainMenu.CurrentPanel == null)
 		{
 			return;
 		}
@@ -219,30 +219,29 @@ public class MainMenuGUI : MonoBehaviour
 				Touch touch = Input.GetTouch(0);
 				if (touch.phase == TouchPhase.Moved)
 				{
-					float num;
-					// lastPosition is zero on the first moved frame after a release, so num is 0
+					float direction;
+					// lastPosition is zero on the first moved frame after a release, so direction is 0
 					// and the panel does not move on that frame. This stops a jump caused by a
 					// stale position from an earlier touch.
 					if (lastPosition == Vector2.zero)
 					{
-						num = 0f;
+						direction = 0f;
 					}
 					else
 					{
-						Vector2 position = touch.position;
-						if (position.x - lastPosition.x > 0f)
+						if (touch.position.x - lastPosition.x > 0f)
 						{
-							num = 1f;
+							direction = 1f;
 						}
 						else
 						{
-							num = -1f;
+							direction = -1f;
 						}
 					}
 					// Speed grows with finger travel. For example, a deltaPosition magnitude of 10
 					// gives 450 * 1 * 10 / 50 = 90 units per second, scaled by Time.deltaTime
 					// below.
-					velocity = 450f * num * touch.deltaPosition.magnitude / 50f;
+					velocity = 450f * direction * touch.deltaPosition.magnitude / 50f;
 					Vector3 localPosition = mainMenu.CurrentPanel.transform.localPosition;
 					localPosition.x += velocity * Time.deltaTime;
 					// The panel's x always stays between -450 and 0, the two ends of the level
@@ -413,51 +412,51 @@ public class MainMenuGUI : MonoBehaviour
 		if (TrashersGameManager.Instance.getLevelS1Unlock())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_1_1.transform.localPosition;
-			Gold_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_1_1.transform.localPosition;
-			Silver_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_1_1.transform.localPosition;
-			Bronze_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_1_1.transform.localPosition;
+			Gold_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_1_1.transform.localPosition;
+			Silver_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_1_1.transform.localPosition;
+			Bronze_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			// Trophy code 1 shows gold, 2 shows silver and 3 shows bronze. Any other value leaves
 			// all three hidden.
 			switch (TrashersGameManager.Instance.getSavedLevel_1_1_Trophy())
 			{
 			case 1:
-				Gold_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
 			// The saved time is split into minutes and seconds. For example, 125.4 gives a minutes
 			// value of 2 and a seconds value of 5.4, which shows as "02:05".
-			float num = TrashersGameManager.Instance.getSavedLevel_1_1_Time();
-			float num2 = Mathf.FloorToInt(num / 60f);
-			num -= num2 * 60f;
-			Time_1_1.Text = $"{num2:00}:{Mathf.FloorToInt(num):00}";
-			localPosition2 = Time_1_1.transform.localPosition;
+			float seconds = TrashersGameManager.Instance.getSavedLevel_1_1_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_1_1.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_1_1.transform.localPosition;
 			// The time label is shown only when the seconds part is not zero. A saved time of 0
 			// stays hidden, and so does any whole number of minutes, such as 120.
-			if (num != 0f)
+			if (seconds != 0f)
 			{
-				Time_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_1_1.transform.localPosition;
-			Gold_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_1_1.transform.localPosition;
-			Silver_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_1_1.transform.localPosition;
-			Bronze_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_1_1.transform.localPosition;
-			Time_1_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_1_1.transform.localPosition;
+			Gold_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_1_1.transform.localPosition;
+			Silver_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_1_1.transform.localPosition;
+			Bronze_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_1_1.transform.localPosition;
+			Time_1_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelS1lock.transform.localPosition = localPosition;
 		// The second suburbia lock uses the widgets with the _1_3 suffix and the _1_3 saved
@@ -467,90 +466,90 @@ public class MainMenuGUI : MonoBehaviour
 		if (TrashersGameManager.Instance.getLevelS2Unlock())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_1_3.transform.localPosition;
-			Gold_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_1_3.transform.localPosition;
-			Silver_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_1_3.transform.localPosition;
-			Bronze_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_1_3.transform.localPosition;
+			Gold_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_1_3.transform.localPosition;
+			Silver_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_1_3.transform.localPosition;
+			Bronze_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_1_3_Trophy())
 			{
 			case 1:
-				Gold_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num3 = TrashersGameManager.Instance.getSavedLevel_1_3_Time();
-			float num4 = Mathf.FloorToInt(num3 / 60f);
-			num3 -= num4 * 60f;
-			Time_1_3.Text = $"{num4:00}:{Mathf.FloorToInt(num3):00}";
-			localPosition2 = Time_1_3.transform.localPosition;
-			if (num3 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_1_3_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_1_3.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_1_3.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_1_3.transform.localPosition;
-			Gold_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_1_3.transform.localPosition;
-			Silver_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_1_3.transform.localPosition;
-			Bronze_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_1_3.transform.localPosition;
-			Time_1_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_1_3.transform.localPosition;
+			Gold_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_1_3.transform.localPosition;
+			Silver_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_1_3.transform.localPosition;
+			Bronze_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_1_3.transform.localPosition;
+			Time_1_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelS2lock.transform.localPosition = localPosition;
 		localPosition = levelS3lock.transform.localPosition;
 		if (TrashersGameManager.Instance.getLevelS3Unlock())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_1_2.transform.localPosition;
-			Gold_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_1_2.transform.localPosition;
-			Silver_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_1_2.transform.localPosition;
-			Bronze_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_1_2.transform.localPosition;
+			Gold_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_1_2.transform.localPosition;
+			Silver_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_1_2.transform.localPosition;
+			Bronze_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_1_2_Trophy())
 			{
 			case 1:
-				Gold_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num5 = TrashersGameManager.Instance.getSavedLevel_1_2_Time();
-			float num6 = Mathf.FloorToInt(num5 / 60f);
-			num5 -= num6 * 60f;
-			Time_1_2.Text = $"{num6:00}:{Mathf.FloorToInt(num5):00}";
-			localPosition2 = Time_1_2.transform.localPosition;
-			if (num5 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_1_2_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_1_2.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_1_2.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_1_2.transform.localPosition;
-			Gold_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_1_2.transform.localPosition;
-			Silver_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_1_2.transform.localPosition;
-			Bronze_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_1_2.transform.localPosition;
-			Time_1_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_1_2.transform.localPosition;
+			Gold_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_1_2.transform.localPosition;
+			Silver_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_1_2.transform.localPosition;
+			Bronze_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_1_2.transform.localPosition;
+			Time_1_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelS3lock.transform.localPosition = localPosition;
 		localPosition = levelU1lock.transform.localPosition;
@@ -559,45 +558,45 @@ public class MainMenuGUI : MonoBehaviour
 		if (TrashersGameManager.Instance.isGamePurchased_1())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_2_1.transform.localPosition;
-			Gold_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_2_1.transform.localPosition;
-			Silver_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_2_1.transform.localPosition;
-			Bronze_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_2_1.transform.localPosition;
+			Gold_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_2_1.transform.localPosition;
+			Silver_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_2_1.transform.localPosition;
+			Bronze_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_2_1_Trophy())
 			{
 			case 1:
-				Gold_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num7 = TrashersGameManager.Instance.getSavedLevel_2_1_Time();
-			float num8 = Mathf.FloorToInt(num7 / 60f);
-			num7 -= num8 * 60f;
-			Time_2_1.Text = $"{num8:00}:{Mathf.FloorToInt(num7):00}";
-			localPosition2 = Time_2_1.transform.localPosition;
-			if (num7 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_2_1_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_2_1.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_2_1.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_2_1.transform.localPosition;
-			Gold_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_2_1.transform.localPosition;
-			Silver_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_2_1.transform.localPosition;
-			Bronze_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_2_1.transform.localPosition;
-			Time_2_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_2_1.transform.localPosition;
+			Gold_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_2_1.transform.localPosition;
+			Silver_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_2_1.transform.localPosition;
+			Bronze_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_2_1.transform.localPosition;
+			Time_2_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelU1lock.transform.localPosition = localPosition;
 		localPosition = levelU2lock.transform.localPosition;
@@ -606,45 +605,45 @@ public class MainMenuGUI : MonoBehaviour
 		if (TrashersGameManager.Instance.getLevelU2Unlock() && TrashersGameManager.Instance.isGamePurchased_1())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_2_3.transform.localPosition;
-			Gold_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_2_3.transform.localPosition;
-			Silver_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_2_3.transform.localPosition;
-			Bronze_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_2_3.transform.localPosition;
+			Gold_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_2_3.transform.localPosition;
+			Silver_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_2_3.transform.localPosition;
+			Bronze_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_2_3_Trophy())
 			{
 			case 1:
-				Gold_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num9 = TrashersGameManager.Instance.getSavedLevel_2_3_Time();
-			float num10 = Mathf.FloorToInt(num9 / 60f);
-			num9 -= num10 * 60f;
-			Time_2_3.Text = $"{num10:00}:{Mathf.FloorToInt(num9):00}";
-			localPosition2 = Time_2_3.transform.localPosition;
-			if (num9 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_2_3_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_2_3.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_2_3.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_2_3.transform.localPosition;
-			Gold_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_2_3.transform.localPosition;
-			Silver_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_2_3.transform.localPosition;
-			Bronze_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_2_3.transform.localPosition;
-			Time_2_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_2_3.transform.localPosition;
+			Gold_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_2_3.transform.localPosition;
+			Silver_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_2_3.transform.localPosition;
+			Bronze_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_2_3.transform.localPosition;
+			Time_2_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		// As with suburbia, the U3 lock uses the _2_2 widgets and the F2 lock below uses the _3_3
 		// ones.
@@ -653,180 +652,180 @@ public class MainMenuGUI : MonoBehaviour
 		if (TrashersGameManager.Instance.getLevelU3Unlock() && TrashersGameManager.Instance.isGamePurchased_1())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_2_2.transform.localPosition;
-			Gold_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_2_2.transform.localPosition;
-			Silver_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_2_2.transform.localPosition;
-			Bronze_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_2_2.transform.localPosition;
+			Gold_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_2_2.transform.localPosition;
+			Silver_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_2_2.transform.localPosition;
+			Bronze_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_2_2_Trophy())
 			{
 			case 1:
-				Gold_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num11 = TrashersGameManager.Instance.getSavedLevel_2_2_Time();
-			float num12 = Mathf.FloorToInt(num11 / 60f);
-			num11 -= num12 * 60f;
-			Time_2_2.Text = $"{num12:00}:{Mathf.FloorToInt(num11):00}";
-			localPosition2 = Time_2_2.transform.localPosition;
-			if (num11 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_2_2_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_2_2.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_2_2.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_2_2.transform.localPosition;
-			Gold_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_2_2.transform.localPosition;
-			Silver_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_2_2.transform.localPosition;
-			Bronze_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_2_2.transform.localPosition;
-			Time_2_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_2_2.transform.localPosition;
+			Gold_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_2_2.transform.localPosition;
+			Silver_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_2_2.transform.localPosition;
+			Bronze_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_2_2.transform.localPosition;
+			Time_2_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelU3lock.transform.localPosition = localPosition;
 		localPosition = levelF1lock.transform.localPosition;
 		if (TrashersGameManager.Instance.isGamePurchased_2())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_3_1.transform.localPosition;
-			Gold_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_3_1.transform.localPosition;
-			Silver_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_3_1.transform.localPosition;
-			Bronze_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_3_1.transform.localPosition;
+			Gold_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_3_1.transform.localPosition;
+			Silver_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_3_1.transform.localPosition;
+			Bronze_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_3_1_Trophy())
 			{
 			case 1:
-				Gold_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num13 = TrashersGameManager.Instance.getSavedLevel_3_1_Time();
-			float num14 = Mathf.FloorToInt(num13 / 60f);
-			num13 -= num14 * 60f;
-			Time_3_1.Text = $"{num14:00}:{Mathf.FloorToInt(num13):00}";
-			localPosition2 = Time_3_1.transform.localPosition;
-			if (num13 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_3_1_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_3_1.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_3_1.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_3_1.transform.localPosition;
-			Gold_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_3_1.transform.localPosition;
-			Silver_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_3_1.transform.localPosition;
-			Bronze_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_3_1.transform.localPosition;
-			Time_3_1.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_3_1.transform.localPosition;
+			Gold_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_3_1.transform.localPosition;
+			Silver_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_3_1.transform.localPosition;
+			Bronze_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_3_1.transform.localPosition;
+			Time_3_1.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelF1lock.transform.localPosition = localPosition;
 		localPosition = levelF2lock.transform.localPosition;
 		if (TrashersGameManager.Instance.getLevelF2Unlock() && TrashersGameManager.Instance.isGamePurchased_2())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_3_3.transform.localPosition;
-			Gold_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_3_3.transform.localPosition;
-			Silver_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_3_3.transform.localPosition;
-			Bronze_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_3_3.transform.localPosition;
+			Gold_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_3_3.transform.localPosition;
+			Silver_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_3_3.transform.localPosition;
+			Bronze_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_3_3_Trophy())
 			{
 			case 1:
-				Gold_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num15 = TrashersGameManager.Instance.getSavedLevel_3_3_Time();
-			float num16 = Mathf.FloorToInt(num15 / 60f);
-			num15 -= num16 * 60f;
-			Time_3_3.Text = $"{num16:00}:{Mathf.FloorToInt(num15):00}";
-			localPosition2 = Time_3_3.transform.localPosition;
-			if (num15 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_3_3_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_3_3.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_3_3.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_3_3.transform.localPosition;
-			Gold_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_3_3.transform.localPosition;
-			Silver_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_3_3.transform.localPosition;
-			Bronze_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_3_3.transform.localPosition;
-			Time_3_3.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_3_3.transform.localPosition;
+			Gold_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_3_3.transform.localPosition;
+			Silver_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_3_3.transform.localPosition;
+			Bronze_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_3_3.transform.localPosition;
+			Time_3_3.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelF2lock.transform.localPosition = localPosition;
 		localPosition = levelF3lock.transform.localPosition;
 		if (TrashersGameManager.Instance.getLevelF3Unlock() && TrashersGameManager.Instance.isGamePurchased_2())
 		{
 			localPosition.z = -1000f;
-			Vector3 localPosition2 = Gold_3_2.transform.localPosition;
-			Gold_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_3_2.transform.localPosition;
-			Silver_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_3_2.transform.localPosition;
-			Bronze_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_3_2.transform.localPosition;
+			Gold_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_3_2.transform.localPosition;
+			Silver_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_3_2.transform.localPosition;
+			Bronze_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 			switch (TrashersGameManager.Instance.getSavedLevel_3_2_Trophy())
 			{
 			case 1:
-				Gold_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Gold_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 2:
-				Silver_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Silver_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			case 3:
-				Bronze_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Bronze_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 				break;
 			}
-			float num17 = TrashersGameManager.Instance.getSavedLevel_3_2_Time();
-			float num18 = Mathf.FloorToInt(num17 / 60f);
-			num17 -= num18 * 60f;
-			Time_3_2.Text = $"{num18:00}:{Mathf.FloorToInt(num17):00}";
-			localPosition2 = Time_3_2.transform.localPosition;
-			if (num17 != 0f)
+			float seconds = TrashersGameManager.Instance.getSavedLevel_3_2_Time();
+			float minutes = Mathf.FloorToInt(seconds / 60f);
+			seconds -= minutes * 60f;
+			Time_3_2.Text = $"{minutes:00}:{Mathf.FloorToInt(seconds):00}";
+			itemPosition = Time_3_2.transform.localPosition;
+			if (seconds != 0f)
 			{
-				Time_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -150f);
+				Time_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -150f);
 			}
 		}
 		else
 		{
 			localPosition.z = -150f;
-			Vector3 localPosition2 = Gold_3_2.transform.localPosition;
-			Gold_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Silver_3_2.transform.localPosition;
-			Silver_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Bronze_3_2.transform.localPosition;
-			Bronze_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
-			localPosition2 = Time_3_2.transform.localPosition;
-			Time_3_2.transform.localPosition = new Vector3(localPosition2.x, localPosition2.y, -1000f);
+			Vector3 itemPosition = Gold_3_2.transform.localPosition;
+			Gold_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Silver_3_2.transform.localPosition;
+			Silver_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Bronze_3_2.transform.localPosition;
+			Bronze_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
+			itemPosition = Time_3_2.transform.localPosition;
+			Time_3_2.transform.localPosition = new Vector3(itemPosition.x, itemPosition.y, -1000f);
 		}
 		levelF3lock.transform.localPosition = localPosition;
 		mainMenu.BringIn("LevelSelect");
