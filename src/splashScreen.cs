@@ -12,9 +12,9 @@ public class splashScreen : MonoBehaviour
 
     public float autoAdvanceDelay;
     /// <summary>
-    /// Holds seconds remaining, not frames; it is reduced by Time.deltaTime every frame.
+    /// Seconds left before the next screen; it is reduced by Time.deltaTime every frame.
     /// </summary>
-    private float startingFrameCount; //countdown timer
+    private float countdown; //countdown timer
     private bool autoAdvance; //autoadvance toggle
 
     private float sw, sh; //for stretching the splash screen regardless of the orientation of the native screen image.
@@ -25,14 +25,14 @@ public class splashScreen : MonoBehaviour
         // start.
         sw = Screen.width;
         sh = Screen.height;
-        startingFrameCount = autoAdvanceDelay;
+        countdown = autoAdvanceDelay;
         autoAdvance = false;
         currentSplash = splashState.PUB_SPLASH;
     }
 
     void Update()
     {
-        startingFrameCount -= Time.deltaTime;
+        countdown -= Time.deltaTime;
         switch (Application.platform)
         {
             case RuntimePlatform.Android:
@@ -43,20 +43,20 @@ public class splashScreen : MonoBehaviour
                 {
                     if(Input.GetTouch(0).phase == TouchPhase.Began)
                     {
-                        startingFrameCount = 0;
+                        countdown = 0;
                     }
                 }
                 break;
             default:
                 if (Input.GetMouseButtonDown(0) == true)
                 {
-                    startingFrameCount = 0;
+                    countdown = 0;
                 }
                 break;
         }
 
         // Only raises the flag; OnGUI moves on to the next screen, since it owns the state.
-        if(startingFrameCount <= 0)
+        if(countdown <= 0)
         {
             autoAdvance = true;
         }
@@ -82,7 +82,7 @@ public class splashScreen : MonoBehaviour
             {
                 case splashState.PUB_SPLASH:
                     // The developer screen gets its own full delay.
-                    startingFrameCount = autoAdvanceDelay;
+                    countdown = autoAdvanceDelay;
                     autoAdvance = false;
                     currentSplash = splashState.DEV_SPLASH;
                     break;
