@@ -57,14 +57,14 @@ public class SkiffAnimationController : MonoBehaviour
 	
 	public void PlayGusSkiffAnimation()
 	{
-    base.animation.wrapMode = WrapMode.Once;
+    animation.wrapMode = WrapMode.Once;
 		animationTarget.CrossFade("skiff_gusatk");
     currentAnimState=SkiffAnimState.GusAttack;		
 	}
 
 	public void PlayNicoSkiffAnimation()
 	{
-    base.animation.wrapMode = WrapMode.Once;
+    animation.wrapMode = WrapMode.Once;
 		animationTarget.CrossFade("skiff_nicoatk");
     currentAnimState=SkiffAnimState.NicoAttack;		
 	}
