@@ -26,22 +26,22 @@ public class ObstacleTrigger : MonoBehaviour {
 
 	void OnGUI() {
 		if (display_dialog) {
-			string blah = string.Empty;
+			string message = string.Empty;
 			switch (typeOfObstacle) {
 			case ObstacleType.Lifter:
-				blah = "Need the Lifter upgrade\nto clear obstacle.";
+				message = "Need the Lifter upgrade\nto clear obstacle.";
 				break;
 			case ObstacleType.SuperLifter:
-				blah = "Need the Super Lifter upgrade\nto clear obstacle.";
+				message = "Need the Super Lifter upgrade\nto clear obstacle.";
 				break;
 			case ObstacleType.Crane:
-				blah = "Need the Crane upgrade\nto clear obstacle.";
+				message = "Need the Crane upgrade\nto clear obstacle.";
 				break;
 			}
 
 			// A 200x200 button centred on screen; pressing it releases the modal dialog and hands
 			// control back to the player.
-			if (GUI.Button(new Rect(Screen.width/2 - 100, Screen.height/2 - 100, 200, 200), blah)) {
+			if (GUI.Button(new Rect(Screen.width/2 - 100, Screen.height/2 - 100, 200, 200), message)) {
 				display_dialog = false;
 				TrashersGameManager.Instance.ModalDialogRelease();
 				playerControl.ObstacleComplete();

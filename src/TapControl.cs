@@ -535,7 +535,7 @@ public class TapControl : MonoBehaviour {
 		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		GameObject closestEnemy = null;
 		float closestDist = float.MaxValue;
-		Vector3 notUsed = Vector3.zero;
+		Vector3 toEnemy = Vector3.zero;
 		
 		if (enemies.Length == 0) {
 			return;
@@ -543,13 +543,13 @@ public class TapControl : MonoBehaviour {
 		
 		for (int ii=0; ii < enemies.Length; ii++)
 		{
-			notUsed = enemies[ii].transform.position;
-			notUsed -= thisTransform.position;
+			toEnemy = enemies[ii].transform.position;
+			toEnemy -= thisTransform.position;
 			
-			if (notUsed.magnitude < closestDist)
+			if (toEnemy.magnitude < closestDist)
 			{
 				closestEnemy = enemies[ii];
-				closestDist = notUsed.magnitude;
+				closestDist = toEnemy.magnitude;
 			}
 		}
 		
