@@ -1259,7 +1259,7 @@ public class CombatManager : MonoBehaviour {
 							if(hit.transform.parent != transform){
 								continue;
 							}
-							if (hit.transform.gameObject.layer == 31 /* Trash Layer */){
+							if (hit.transform.gameObject.layer == (int)CollisionLayer.Trash){
 								SwipeableObject sObj = hit.transform.gameObject.GetComponent<SwipeableObject>();
 								// Every trash-layer hit along the ray counts, so overlapping bags
 								// on one tap each raise the streak.
@@ -1281,7 +1281,7 @@ public class CombatManager : MonoBehaviour {
 						if(hit.transform.parent != transform){
 							continue;
 						}
-						if (hit.transform.gameObject.layer == 31 /* Trash Layer */){
+						if (hit.transform.gameObject.layer == (int)CollisionLayer.Trash){
 							SwipeableObject sObj = hit.transform.gameObject.GetComponent<SwipeableObject>();
 							sObj.Swiped(1);
 							streakNum++;
