@@ -519,10 +519,10 @@ public class InGameGUI : MonoBehaviour {
 	void UpdateHourglassIcon()
 	{
 		Vector3 tempV3;
-		float milli = TrashersGameManager.Instance.getCurrentLevelTimer();
+		float elapsed = TrashersGameManager.Instance.getCurrentLevelTimer();
 		
 		float goldTime = TrashersGameManager.Instance.getGoldTime();
-		if(milli <= goldTime)
+		if(elapsed <= goldTime)
 		{
 			tempV3 = goldHourTrans.localPosition;
 			tempV3.z = 5f;
@@ -534,7 +534,7 @@ public class InGameGUI : MonoBehaviour {
 		else
 		{
 			float silverTime = TrashersGameManager.Instance.getSilverTime();
-			if(milli <= silverTime)
+			if(elapsed <= silverTime)
 			{
 				tempV3 = silverHourTrans.localPosition;
 				tempV3.z = 5f;
@@ -546,7 +546,7 @@ public class InGameGUI : MonoBehaviour {
 			else
 			{
 				float bronzeTime = TrashersGameManager.Instance.getBronzeTime();
-				if(milli <= bronzeTime)
+				if(elapsed <= bronzeTime)
 				{
 					tempV3 = bronzeHourTrans.localPosition;
 					tempV3.z = 5f;
@@ -570,7 +570,7 @@ public class InGameGUI : MonoBehaviour {
 		
 		// The icon spins one full turn during the first second of every ten, e.g. at 20.5 s it is
 		// at 180 degrees.
-		float seconds = milli % 10f;
+		float seconds = elapsed % 10f;
 		if(seconds < 1f)
 		{
 			float rotDegree = seconds * 360f;
@@ -750,8 +750,8 @@ public class InGameGUI : MonoBehaviour {
 	
 	public void ReplayLevelButton()
 	{
-		string nextLevel = TrashersGameManager.Instance.getCurrentLevel();
-		TrashersGameManager.Instance.LevelLoad(nextLevel);
+		string currentLevel = TrashersGameManager.Instance.getCurrentLevel();
+		TrashersGameManager.Instance.LevelLoad(currentLevel);
 	}
 	
 	public void AchievementReceived()
