@@ -51,7 +51,7 @@ public class AdditionalTrash : MonoBehaviour
 					spawnLocs[iteratorInt] = child;
 					// The spawn point children lose their colliders, so only the spawned trash is
 					// physical.
-					Destroy((UnityEngine.Object)child.collider);
+					Destroy(child.collider);
 					iteratorInt++;
 				}
 				

@@ -47,7 +47,7 @@ public class EntitySpawnAreas : MonoBehaviour {
 		// If we are randomizing the spawn point, we can bypass any checks here
 		if(RandomizeSpawnPoint) {
 			selectedSpawnIndex = Random.Range(0, spawnLocs.Length);
-			transform.position = spawnLocs[(int)selectedSpawnIndex].transform.position;
+			transform.position = spawnLocs[selectedSpawnIndex].transform.position;
 		}
 		else {
 			// Get the transform closest to any of the given nodes

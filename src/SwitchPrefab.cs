@@ -24,7 +24,7 @@ public class SwitchPrefab : MonoBehaviour {
 			if(Random.value <= ChanceToSwitch){
 				// The replacement takes this object's position and rotation. If it carries this
 				// script too, it rolls again in its own Start.
-				Object NewObject = Instantiate (Prefab, transform.position, transform.rotation);
+				Instantiate (Prefab, transform.position, transform.rotation);
 				// Destroy takes effect at the end of the frame, after the replacement already
 				// exists.
 				Destroy(gameObject);
