@@ -56,9 +56,9 @@ public class EnemyScript : MonoBehaviour {
 	/// prefix, which makes myIndex -2 and the array lookups throw.
 	/// </summary>
 	int GetGlobalLevel(){
-		string tag = Application.loadedLevelName;
-		string level_name = tag.Substring(0,1);
-		string level_num = tag.Substring(tag.Length -1,1);
+		string level = Application.loadedLevelName;
+		string level_name = level.Substring(0,1);
+		string level_num = level.Substring(level.Length -1,1);
 		
 		if (level_name.Equals("s")){
 			return System.Convert.ToInt32(level_num);
